@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class FluidDragObject : MonoBehaviour
+{
+	public FluidType fluidType;
+	
+	void Start()
+	{
+	}
+	
+	void Update ()
+	{
+	}
+	
+	void OnTriggerEnter(Collider col)
+	{
+		FluidDragForce temp = col.gameObject.AddComponent<FluidDragForce>();
+		temp.SetFluidType(fluidType);
+	}
+	
+	void OnTriggerExit(Collider col)
+	{
+		FluidDragForce[] forces = col.gameObject.GetComponents<FluidDragForce>();
+		foreach(FluidDragForce force in forces)
+		{
+			Destroy(force);
+		}
+	}
+}
