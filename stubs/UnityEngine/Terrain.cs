@@ -1,0 +1,50 @@
+// Stand-in for the Unity engine's Terrain and TerrainData.
+using System;
+
+namespace UnityEngine
+{
+    public class Terrain : Behaviour
+    {
+        public TerrainData terrainData { get; set; }
+    }
+
+    // Holds the splat map set by the host, indexed [y, x, layer].
+    public class TerrainData : Object
+    {
+        float[,,] maps = new float[0, 0, 0];
+
+        public Vector3 size { get; set; }
+        public int alphamapWidth => maps.GetLength(1);
+        public int alphamapHeight => maps.GetLength(0);
+        public int alphamapLayers => maps.GetLength(2);
+
+        public float[,,] GetAlphamaps(int x, int y, int width, int height)
+        {
+            if (x < 0 || y < 0 || width < 0 || height < 0 || x + width > alphamapWidth || y + height > alphamapHeight)
+                throw new ArgumentException("Trying to access out-of-bounds terrain alphamap information.");
+            float[,,] r = new float[height, width, alphamapLayers];
+            for (int j = 0; j < height; j++)
+                for (int i = 0; i < width; i++)
+                    for (int l = 0; l < alphamapLayers; l++) r[j, i, l] = maps[y + j, x + i, l];
+            return r;
+        }
+
+        // Copies the map in at (x, y), growing the held map to fit.
+        public void SetAlphamaps(int x, int y, float[,,] map)
+        {
+            int h = Math.Max(alphamapHeight, y + map.GetLength(0)), w = Math.Max(alphamapWidth, x + map.GetLength(1));
+            int layers = Math.Max(alphamapLayers, map.GetLength(2));
+            if (h != alphamapHeight || w != alphamapWidth || layers != alphamapLayers)
+            {
+                float[,,] grown = new float[h, w, layers];
+                for (int j = 0; j < alphamapHeight; j++)
+                    for (int i = 0; i < alphamapWidth; i++)
+                        for (int l = 0; l < alphamapLayers; l++) grown[j, i, l] = maps[j, i, l];
+                maps = grown;
+            }
+            for (int j = 0; j < map.GetLength(0); j++)
+                for (int i = 0; i < map.GetLength(1); i++)
+                    for (int l = 0; l < map.GetLength(2); l++) maps[y + j, x + i, l] = map[j, i, l];
+        }
+    }
+}
