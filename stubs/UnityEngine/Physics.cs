@@ -1,0 +1,198 @@
+// Stand-in for the Unity engine's physics, kept plain: colliders answer raycasts through their world bounds,
+// a rigidbody integrates forces into velocity and velocity into position on fixed steps (no gravity, no contacts).
+// Collisions and triggers happen only when the host part sends OnCollisionEnter/OnTriggerEnter.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+    [System.Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64
+    }
+
+    public struct LayerMask
+    {
+        // The project's layer names by index; the host part may set its own.
+        public static string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
+            "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
+        public int value;
+        public static implicit operator int(LayerMask mask) { return mask.value; }
+        public static implicit operator LayerMask(int value) { return new LayerMask { value = value }; }
+        public static int NameToLayer(string layerName) { return System.Array.IndexOf(layerNames, layerName); }
+    }
+
+    public class PhysicMaterial : Object { }
+
+    public abstract class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        public PhysicMaterial sharedMaterial;
+        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
+        public abstract Bounds bounds { get; }
+
+        internal Bounds WorldBounds(Vector3 center, Vector3 size)
+        {
+            Matrix4x4 m = transform.localToWorldMatrix;
+            Bounds b = new Bounds(m.MultiplyPoint3x4(center), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+                b.Encapsulate(m.MultiplyPoint3x4(center + new Vector3(((i & 1) - 0.5f) * size.x, (((i >> 1) & 1) - 0.5f) * size.y, (((i >> 2) & 1) - 0.5f) * size.z)));
+            return b;
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+        public override Bounds bounds { get { return WorldBounds(center, size); } }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+                return new Bounds(transform.TransformPoint(center), new Vector3(2 * r, 2 * r, 2 * r));
+            }
+        }
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh;
+        public bool smoothSphereCollisions;
+        public bool convex;
+        public override Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity;
+        public float mass = 1f, drag, angularDrag = 0.05f;
+        public bool isKinematic, useGravity = true;
+        public RigidbodyConstraints constraints;
+        Vector3 force;
+
+        public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
+        public void AddForce(Vector3 f, ForceMode mode)
+        {
+            if (mode == ForceMode.Force) force += f / mass;
+            else if (mode == ForceMode.Acceleration) force += f;
+            else if (mode == ForceMode.Impulse) velocity += f / mass;
+            else velocity += f;
+        }
+        public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode) { AddForce(f, mode); }
+
+        internal void Integrate(float dt)
+        {
+            if (isKinematic) { force = Vector3.zero; return; }
+            velocity += force * dt;
+            force = Vector3.zero;
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0;
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0;
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0;
+            transform.position += velocity * dt;
+        }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point, normal;
+        public Collider thisCollider, otherCollider;
+    }
+
+    public class Collision
+    {
+        public Vector3 relativeVelocity;
+        public ContactPoint[] contacts = new ContactPoint[0];
+        public Rigidbody rigidbody;
+        public Collider collider;
+        public GameObject gameObject { get { return collider != null ? collider.gameObject : rigidbody != null ? rigidbody.gameObject : null; } }
+        public Transform transform { get { return gameObject == null ? null : gameObject.transform; } }
+    }
+
+    public struct Ray
+    {
+        public Vector3 origin, direction;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector3 GetPoint(float distance) { return origin + direction * distance; }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point, normal;
+        public float distance;
+        public Collider collider;
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+    }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = ~4;
+
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { return Raycast(ray.origin, ray.direction, out hit, distance, DefaultRaycastLayers); }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, out hit, distance, layerMask); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, Mathf.Infinity, DefaultRaycastLayers); }
+
+        // Nearest hit among enabled box and sphere colliders on active objects in the mask, within the distance.
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask)
+        {
+            hit = new RaycastHit();
+            Vector3 dir = direction.normalized;
+            float best = distance;
+            bool found = false;
+            foreach (Object o in Engine.FindAll(typeof(Collider)))
+            {
+                Collider c = (Collider)o;
+                if (!c.enabled || c is MeshCollider || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                float t;
+                Vector3 normal;
+                if (Intersect(c.bounds, origin, dir, out t, out normal) && t <= best)
+                {
+                    best = t;
+                    found = true;
+                    hit = new RaycastHit { point = origin + dir * t, normal = normal, distance = t, collider = c };
+                }
+            }
+            return found;
+        }
+
+        static bool Intersect(Bounds b, Vector3 origin, Vector3 direction, out float t, out Vector3 normal)
+        {
+            float[] o = { origin.x, origin.y, origin.z }, d = { direction.x, direction.y, direction.z };
+            float[] lo = { b.min.x, b.min.y, b.min.z }, hi = { b.max.x, b.max.y, b.max.z }, n = new float[3];
+            float tmin = 0f, tmax = float.MaxValue;
+            int axis = -1;
+            normal = Vector3.zero;
+            t = 0f;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Mathf.Abs(d[i]) < 1e-8f)
+                {
+                    if (o[i] < lo[i] || o[i] > hi[i]) return false;
+                    continue;
+                }
+                float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
+                if (t1 > tmin) { tmin = t1; axis = i; }
+                if (t2 < tmax) tmax = t2;
+                if (tmin > tmax) return false;
+            }
+            t = tmin;
+            if (axis >= 0) n[axis] = d[axis] > 0 ? -1f : 1f;
+            normal = new Vector3(n[0], n[1], n[2]);
+            return true;
+        }
+    }
+}
