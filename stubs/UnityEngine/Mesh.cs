@@ -101,5 +101,7 @@ namespace UnityEngine
             }
             set { sharedMesh = value; ownMesh = value; }
         }
+
+        internal override void ResetForCopy(GameObject owner) { base.ResetForCopy(owner); ownMesh = null; }
     }
 }

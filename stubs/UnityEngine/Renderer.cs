@@ -25,6 +25,9 @@ namespace UnityEngine
             set { sharedMaterial = value; ownMaterial = value; }
         }
 
+        // A copy made by Instantiate shares the material until it reads its own.
+        internal override void ResetForCopy(GameObject owner) { base.ResetForCopy(owner); ownMaterial = null; }
+
         // World-space box around the vertices of this object's mesh, or an empty box at the
         // transform's position when there is no mesh.
         public Bounds bounds
