@@ -58,11 +58,8 @@ public class CameraStationary : MonoBehaviour, ICamera {
 			} else if (camType == StationaryCameraType.NoFollowLow) {
 				thisTransform.position = targetTransform.position + Vector3.up * noFollowLowHeight - targetTransform.forward*2f;
 				RaycastHit hit;
-				// The ray drops from 100 units above the planned spot. The result then subtracts
-				// forward*2 again, so the camera ends about 4 units behind the target, at
-				// noFollowLowHeight above the ground that was hit.
 				if (Physics.Raycast( targetTransform.position + Vector3.up * noFollowLowHeight - targetTransform.forward*2f + Vector3.up*100, Vector3.down, out hit)) {
-					thisTransform.position = hit.point + Vector3.up*noFollowLowHeight -targetTransform.forward*2f;
+					thisTransform.position = hit.point + Vector3.up*noFollowLowHeight;
 				}
 				thisTransform.LookAt(targetTransform.position + Vector3.up);			
 			} else {

@@ -191,6 +191,7 @@ public class Minimap : MonoBehaviour
         }
         
         slider.value = mapSprite.color.a;
+        slider.onChange.Add(new EventDelegate(SliderChanged));
         Hide();
     }
 

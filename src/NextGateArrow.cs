@@ -10,6 +10,7 @@ public class NextGateArrow : MonoBehaviour
     private void Start()
     {
         trans = transform;
+        Objectives.ObjectiveManager.nextGateArrow = trans;
     }
 
     private void LateUpdate()

@@ -166,7 +166,6 @@ public class ObjectiveState
                 {
                     UnityEngine.Debug.Log("Couldn't get objective state: " + timedRaceStrings[i] + "    " + types[0]);
                 }
-                state.objectiveState = (ObjectiveStates)(int.Parse(timedRaceStrings[i]));
                 switch (state.objectiveState)
                 {
                     case ObjectiveStates.Completed:

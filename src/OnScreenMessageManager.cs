@@ -294,6 +294,7 @@ public class OnScreenMessageManager : MonoBehaviour
 	}
 	public void RestartRace()
 	{
+		ObjectiveManager.gateHit = ObjectiveManager.currentObjectiveGates[0];
 		ObjectiveManager.EndGateObjective(false);
 		StartCoroutine(StartRaceIE());
 

@@ -1,0 +1,6 @@
+public enum FluidType
+{
+	Mud,
+	Sand,
+	Water
+}

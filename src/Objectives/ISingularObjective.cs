@@ -1,0 +1,7 @@
+namespace Objectives
+{
+	public interface ISingularObjective
+	{
+		int SingularID { get; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace Objectives
+{
+	public enum ObjectiveType
+	{
+		TimedGate,
+		ChallengeGate,
+		Secret
+	}
+}
