@@ -49,11 +49,12 @@ public class IAPButton : MonoBehaviour
          urls.Add("Factor55IAP", "https://www.facebook.com/example.sponsor.six");
          urls.Add("IconIAP", "https://www.facebook.com/example.sponsor.seven");
       }
+      else if (iapType == IAPType.VideoAd) SetupButton();
    }
 
    public void SetupButton()
    {
-      cost.text = unibillItem.localizedPriceString;
+      if (unibillItem != null) cost.text = unibillItem.localizedPriceString;
       if (iapType == IAPType.Currency)
       {
          currency.text = unibillItem.description;
@@ -70,7 +71,7 @@ public class IAPButton : MonoBehaviour
       }
       else if (iapType == IAPType.VideoAd)
       {
-         currency.text = string.Format("{0:N00}", UpdateManager.Instance.adMoney);
+         currency.text = string.Format("{0:N00}", UpdateManager.Instance.rlPatch.adValues);
       }
    }
 
@@ -96,7 +97,7 @@ public class IAPButton : MonoBehaviour
    {
       SaveManager.SaveSocialIAP(gameObject.name, "1");
       AnalyticsManager.Instance.ReportSponsorClicked(gameObject.name);
-      MoneyManager.AddMoney(UpdateManager.Instance.sponsorClickMoney);
+      MoneyManager.AddMoney(UpdateManager.Instance.rlPatch.sponserClickValues);
       Application.OpenURL(urls[gameObject.name]);
       InAppPurchaseGUI.Instance.CloseIAPs();
    }

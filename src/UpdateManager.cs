@@ -78,8 +78,7 @@ public class UpdateManager : MonoBehaviour
             if (start >= 0)
                 returnedText = www.text.Substring(start).Trim();
         }
-        if (start >= 0)
-            callback(returnedText);
+        callback(returnedText);
     }
 
     private void ParseJson(string firstDataString)
@@ -91,8 +90,9 @@ public class UpdateManager : MonoBehaviour
         {
             try
             {
-                rlPatch = JsonConvert.DeserializeObject<RealtimePatch>(dataString);
-                Debug.Log("Set realtimepatch: " + rlPatch.levelCosts[1]);
+                var patch = JsonConvert.DeserializeObject<RealtimePatch>(dataString);
+                Debug.Log("Set realtimepatch: " + patch.levelCosts[1]);
+                rlPatch = patch;
             }
             catch (Exception e)
             {

@@ -1,0 +1,11 @@
+public enum GraphicsSettingsType
+{
+	Dust,
+	Terrain,
+	Shadows,
+	PostProcessing,
+	Reflections,
+	TextureSize,
+	Resolution,
+	FPS
+}

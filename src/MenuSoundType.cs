@@ -1,0 +1,5 @@
+public enum MenuSoundType
+{
+	Click,
+	Woosh
+}
