@@ -1,0 +1,145 @@
+// Stand-in for the vehicle-physics package (Drivetrain, Wheel, Axles/Axle, CarDynamics, Skidmarks,
+// DashBoard, CarController, SoundController). The components hold the values the game sets and do
+// the plain work their member names say; there is no driving simulation.
+using System;
+using UnityEngine;
+
+public class Drivetrain : MonoBehaviour
+{
+    public enum GearRange { Low, High }
+
+    // The last Drivetrain awakened, and the low/high range shared by all.
+    public static Drivetrain instance;
+    public static GearRange gearRange;
+
+    // Gear numbers: firstReverse below neutral, first above it.
+    public int firstReverse = 0;
+    public int first = 2;
+    public int gear = 2;
+    public float maxPower = 200f;
+    public float maxTorque = 200f;
+    public float wheelTireVelo;
+    public bool autoReverse;
+    public bool clutchEngaged = true;
+
+    protected void Awake() { instance = this; }
+
+    public void Shift(int g) { gear = g; }
+    public void EngageClutch() { clutchEngaged = true; }
+    public void DisengageClutch() { clutchEngaged = false; }
+}
+
+public class Wheel : MonoBehaviour
+{
+    public float forwardGripFactor = 1f;
+    public float sidewaysGripFactor = 1f;
+    public float width = 0.25f;
+    public float radius = 0.4f;
+    public float rimRadius = 0.25f;
+    public float brakeFrictionTorque;
+    public SphereCollider sphereCollider;
+    public Rigidbody body;
+
+    // Results of CalculateIdealSlipRatioIdealSlipAngle: slip ratio (0..1) and slip angle
+    // (degrees) at which the tyre's friction curve peaks.
+    public float idealSlipRatio;
+    public float idealSlipAngle;
+
+    protected void Awake()
+    {
+        if (sphereCollider == null) sphereCollider = GetComponent<SphereCollider>();
+        if (sphereCollider == null) sphereCollider = gameObject.AddComponent<SphereCollider>();
+    }
+
+    // Samples the friction curves at the given number of steps and keeps the peaks.
+    public void CalculateIdealSlipRatioIdealSlipAngle(int steps)
+    {
+        idealSlipRatio = Peak(steps, 1f, 10f, 1.65f, 0f);
+        idealSlipAngle = Peak(steps, 90f, 0.3f, 1.3f, -1f);
+    }
+
+    // A magic-formula curve sin(C*atan(B*x - E*(B*x - atan(B*x)))), searched over [0, range].
+    static float Peak(int steps, float range, float b, float c, float e)
+    {
+        float best = 0f, bestForce = float.MinValue;
+        for (int i = 1; i <= Math.Max(steps, 1); i++)
+        {
+            float x = range * i / Math.Max(steps, 1);
+            double bx = b * x;
+            float force = (float)Math.Sin(c * Math.Atan(bx - e * (bx - Math.Atan(bx))));
+            if (force > bestForce) { bestForce = force; best = x; }
+        }
+        return best;
+    }
+}
+
+[Serializable]
+public class Axle
+{
+    public Wheel[] wheels = new Wheel[0];
+    public float brakeFrictionTorque = 1500f;
+}
+
+public class Axles : MonoBehaviour
+{
+    public Axle frontAxle = new Axle();
+    public Axle rearAxle = new Axle();
+}
+
+public class CarDynamics : MonoBehaviour
+{
+    public Skidmarks skidmarks;
+
+    // Gives every wheel the brake torque of its axle.
+    public void SetBrakes()
+    {
+        Axles axles = GetComponentInChildren<Axles>();
+        if (axles == null) return;
+        foreach (Axle axle in new[] { axles.frontAxle, axles.rearAxle })
+            foreach (Wheel w in axle.wheels)
+                if (w != null) w.brakeFrictionTorque = axle.brakeFrictionTorque;
+    }
+}
+
+public class Skidmarks : MonoBehaviour
+{
+    public float MARK_WIDTH = 0.275f;
+}
+
+public class DashBoard : MonoBehaviour
+{
+    public Drivetrain drivetrain;
+    public float odometer;
+    public string odometerText = "";
+
+    // Picks up the Drivetrain under its truck (the current one when it sits outside a truck).
+    public void SetDrivetrain()
+    {
+        drivetrain = transform.root.GetComponentInChildren<Drivetrain>();
+        if (drivetrain == null) drivetrain = Drivetrain.instance;
+    }
+
+    // Shows the distance held in odometer on the odometer's display.
+    public void SetOdometer()
+    {
+        odometerText = odometer.ToString("0.0");
+    }
+}
+
+public class CarController : MonoBehaviour { }
+
+public class SoundController : MonoBehaviour
+{
+    static SoundController instance;
+
+    public static SoundController Instance
+    {
+        get
+        {
+            if (instance == null) instance = FindObjectOfType<SoundController>();
+            return instance;
+        }
+    }
+
+    public float truckVolume = 1f;
+}
