@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's WWW: file:// and loopback http(s) fetches; any other host answers an error
 // without a request (this machine has no outside network).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -11,6 +12,8 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        // The host part's hosts table: a host name answered by a loopback address ("127.0.0.1:port").
+        public static readonly Dictionary<string, string> hosts = new Dictionary<string, string>();
         Task<string> request;
         string textValue = string.Empty, errorValue;
         bool finished;
@@ -22,6 +25,8 @@ namespace UnityEngine
             this.url = url;
             Uri uri;
             if (!Uri.TryCreate(url, UriKind.Absolute, out uri)) { Finish(null, "Malformed URL"); return; }
+            string address;
+            if (!uri.IsFile && hosts.TryGetValue(uri.Host, out address)) uri = new Uri(uri.Scheme + "://" + address + uri.PathAndQuery);
             if (uri.IsFile)
             {
                 if (File.Exists(uri.LocalPath)) Finish(File.ReadAllText(uri.LocalPath), null);
