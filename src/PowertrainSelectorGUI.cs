@@ -89,7 +89,7 @@ public class PowertrainSelectorGUI : MonoBehaviour {
 	}
 
 	public void SetLabels() {
-		if(TruckMainSlave.Instance != null) {
+		if(truckMaster != null && TruckMainSlave.Instance != null) {
 			powerLabel.text = string.Format("{0}/{1}", truckMaster.currentPowertrainOption.power, 30);
 			tractionLabel.text = string.Format("{0}/{1}", truckMaster.currentPowertrainOption.traction, 30);
 			brakesLabel.text = string.Format("{0}/{1}", truckMaster.currentPowertrainOption.brakes, 30);
@@ -101,7 +101,10 @@ public class PowertrainSelectorGUI : MonoBehaviour {
 	}
 
 	public void PowerDown() {
-		truckMaster.Power(-1, false);
+		if(truckMaster.currentPowertrainOption.power > 1) {
+			truckMaster.Power(-1, false);
+			SetLabels();
+		}
 	}
 	public void PowerUp() {
 		if(truckMaster.currentPowertrainOption.power < 30) {
@@ -111,7 +114,10 @@ public class PowertrainSelectorGUI : MonoBehaviour {
 		}
 	}
 	public void TractionDown() {
-		truckMaster.Traction(-1, false);
+		if(truckMaster.currentPowertrainOption.traction > 1) {
+			truckMaster.Traction(-1, false);
+			SetLabels();
+		}
 	}
 	public void TractionUp() {
 		if(truckMaster.currentPowertrainOption.traction < 30) {
@@ -121,7 +127,10 @@ public class PowertrainSelectorGUI : MonoBehaviour {
 		}
 	}
 	public void BrakesDown() {
-		truckMaster.Brakes(-1, false);
+		if(truckMaster.currentPowertrainOption.brakes > 1) {
+			truckMaster.Brakes(-1, false);
+			SetLabels();
+		}
 	}
 	public void BrakesUp() {
 		if(truckMaster.currentPowertrainOption.brakes < 30) {

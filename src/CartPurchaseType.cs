@@ -1,0 +1,27 @@
+public enum CartPurchaseType
+{
+	Brakes,
+	Paint,
+	PartsBed,
+	PartsBody,
+	PartsFrontBumper,
+	PartsFrontFender,
+	PartsHood,
+	PartsMirror,
+	PartsRearBumper,
+	PartsRearFender,
+	PartsSlider,
+	Power,
+	RimHeight,
+	RimType,
+	SuspensionFrontHeight,
+	SuspensionFrontType,
+	SuspensionFrontWidth,
+	SuspensionRearHeight,
+	SuspensionRearType,
+	SuspensionRearWidth,
+	TireHeight,
+	TireType,
+	TireWidth,
+	Traction
+}

@@ -1,0 +1,7 @@
+public enum Corner
+{
+	FrontLeft,
+	FrontRight,
+	RearLeft,
+	RearRight
+}

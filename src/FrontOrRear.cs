@@ -1,0 +1,6 @@
+public enum FrontOrRear
+{
+	Front,
+	Rear,
+	Both
+}

@@ -1,0 +1,8 @@
+public enum PurchaseCategory
+{
+	Paint,
+	Parts,
+	Powertrain,
+	Suspension,
+	Tires
+}

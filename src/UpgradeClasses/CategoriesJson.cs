@@ -1,0 +1,8 @@
+namespace UpgradeClasses
+{
+	public class CategoriesJson
+	{
+		public string CategoryName;
+		public GroupsJson[] Groups;
+	}
+}

@@ -1,0 +1,7 @@
+namespace UpgradeClasses
+{
+	public class GroupsJson
+	{
+		public string[] Parts;
+	}
+}

@@ -1,0 +1,7 @@
+namespace UpgradeClasses
+{
+	public class TruckJson
+	{
+		public CategoriesJson[] Categories;
+	}
+}
