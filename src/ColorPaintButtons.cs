@@ -58,6 +58,25 @@ public class ColorPaintButtons : ColorMainMenuParts
 		}
 	}
 
+	static ColorPaintButtons selected;
+
+	// A press hands the colour picker to this part: the colours picked then paint it.
+	void OnClick()
+	{
+		ColorPicker picker = FindObjectOfType<ColorPicker>();
+		if (selected != null)
+			picker.OnColorChanged -= selected.PickerChanged;
+		selected = this;
+		picker.OnColorChanged += PickerChanged;
+		picker.SetColorPos(color);
+	}
+
+	void PickerChanged(Color newColor)
+	{
+		SubstanceManager.ChangeColor(type, newColor);
+		ColorChanged(newColor);
+	}
+
 	public void ColorChanged(Color newColor)
 	{
 		color = newColor;

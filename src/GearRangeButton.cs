@@ -31,7 +31,7 @@ public class GearRangeButton : ControlButtons
             Drivetrain.gearRange += 1;
             if ((int)Drivetrain.gearRange > 1)
             {
-               Drivetrain.gearRange = Drivetrain.GearRange.Low;
+               Drivetrain.gearRange = Drivetrain.GearRange.High;
             }
          }
 

@@ -121,7 +121,6 @@ public class MenuCameras : MonoBehaviour
 	{
 
 		string fileContents;
-		views.Clear();
 
 		TextAsset txtAsset = Resources.Load(TruckMainSlave.Instance.name + "/views") as TextAsset;
 		fileContents = txtAsset.text;

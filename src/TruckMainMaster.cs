@@ -198,8 +198,15 @@ public class TruckMainMaster : MonoBehaviour
 			currentPowertrainOption.power += increment;
 			TruckMainSlave.Instance.drivetrain.maxPower = TruckMainSlave.Instance.drivetrain.maxTorque = currentPowertrainOption.power * sizeSplit + TruckMainSlave.Instance.powertrainOptions.powerStart;
 
-			sum = MoneyManager.GetPowertrainUpgradeCosts()[currentPowertrainOption.power - 1];
-			PurchaseManager.SelectUpgrade(CartPurchaseType.Power, currentPowertrainOption.power - 1, sum);
+			if (increment < 0)
+			{
+				PurchaseManager.shoppingCart.RemoveItemFromCart(CartPurchaseType.Power, currentPowertrainOption.power);
+			}
+			else
+			{
+				sum = MoneyManager.GetPowertrainUpgradeCosts()[currentPowertrainOption.power - 1];
+				PurchaseManager.SelectUpgrade(CartPurchaseType.Power, currentPowertrainOption.power - 1, sum);
+			}
 
 		}
 	}
@@ -282,8 +289,15 @@ public class TruckMainMaster : MonoBehaviour
 				}
 			}
 
-			sum = MoneyManager.GetPowertrainUpgradeCosts()[currentPowertrainOption.traction - 1];
-			PurchaseManager.SelectUpgrade(CartPurchaseType.Traction, currentPowertrainOption.traction - 1, sum);
+			if (increment < 0)
+			{
+				PurchaseManager.shoppingCart.RemoveItemFromCart(CartPurchaseType.Traction, currentPowertrainOption.traction);
+			}
+			else
+			{
+				sum = MoneyManager.GetPowertrainUpgradeCosts()[currentPowertrainOption.traction - 1];
+				PurchaseManager.SelectUpgrade(CartPurchaseType.Traction, currentPowertrainOption.traction - 1, sum);
+			}
 		}
 	}
 
@@ -312,8 +326,15 @@ public class TruckMainMaster : MonoBehaviour
 			currentPowertrainOption.brakes += increment;
 			TruckMainSlave.Instance.axles.frontAxle.brakeFrictionTorque = TruckMainSlave.Instance.axles.rearAxle.brakeFrictionTorque = currentPowertrainOption.brakes * sizeSplit + TruckMainSlave.Instance.powertrainOptions.brakesStart;
 
-			sum = Mathf.CeilToInt(MoneyManager.GetPowertrainUpgradeCosts()[currentPowertrainOption.brakes - 1] * 0.5f);
-			PurchaseManager.SelectUpgrade(CartPurchaseType.Brakes, currentPowertrainOption.brakes - 1, sum);
+			if (increment < 0)
+			{
+				PurchaseManager.shoppingCart.RemoveItemFromCart(CartPurchaseType.Brakes, currentPowertrainOption.brakes);
+			}
+			else
+			{
+				sum = Mathf.CeilToInt(MoneyManager.GetPowertrainUpgradeCosts()[currentPowertrainOption.brakes - 1] * 0.5f);
+				PurchaseManager.SelectUpgrade(CartPurchaseType.Brakes, currentPowertrainOption.brakes - 1, sum);
+			}
 			TruckMainSlave.Instance.carDynamics.SetBrakes();
 
 		}

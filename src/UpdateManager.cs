@@ -78,7 +78,8 @@ public class UpdateManager : MonoBehaviour
             if (start >= 0)
                 returnedText = www.text.Substring(start).Trim();
         }
-        callback(returnedText);
+        if (start >= 0)
+            callback(returnedText);
     }
 
     private void ParseJson(string firstDataString)

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class Drivetrain : MonoBehaviour
 {
-    public enum GearRange { Low, High }
+    public enum GearRange { High, Low }
 
     // The last Drivetrain awakened, and the low/high range shared by all.
     public static Drivetrain instance;
