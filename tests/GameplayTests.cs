@@ -226,6 +226,11 @@ public class GameplayTests : GameTest
 		});
 	}
 
+	static void Near(Vector3 expected, Vector3 actual, float within = 0.05f)
+	{
+		Assert.True((expected - actual).magnitude < within, "expected " + expected + ", got " + actual);
+	}
+
 	void Trigger(Component target) { target.SendMessage("OnTriggerEnter", front); }
 
 	[Fact]
@@ -619,6 +624,251 @@ public class GameplayTests : GameTest
 		Engine.RunFrame(0.02f);
 		Assert.Equal(20f, gauge.rotation.eulerAngles.x, 3);
 		Assert.Equal(10f, shaft.localRotation.eulerAngles.z, 3);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TruckCameras_StartOnFollow_IncrementSkipsOffCameras_ChaseCamsSettleBehindTarget_GuiTunesFollow()
+	{
+		Truck();
+		Add<CameraSettingsGUI>("CameraSettings", c => c.grid = Add<UIGrid>("grid")).cameraStates = new System.Collections.Generic.List<bool> { true, true, false, true };
+		Transform onboard = Go("Onboard", truck.transform).transform;
+		Transform offboard = Go("Offboard", truck.transform).transform;
+		Transform hood = Add<Camera>("Hood", null, onboard).transform;
+		CameraFollow follow = Add<CameraFollow>("Follow", null, offboard);
+		CameraSpeedCam speed = Add<CameraSpeedCam>("Speed", c => { c.gameObject.AddComponent<Camera>(); c.fovAdjustmentAmount = 10; }, offboard);
+		CameraStationary side = Add<CameraStationary>("Trackside", null, offboard);
+		TruckCameras cameras = Add<TruckCameras>("Cameras", t =>
+		{
+			t.onboardCameras = onboard;
+			t.offboardCameras = offboard;
+			t.allCameras.AddRange(new[] { hood, follow.transform, speed.transform, side.transform });
+		}, truck.transform);
+
+		Assert.Null(offboard.parent);
+		Assert.True(follow.gameObject.activeSelf && !hood.gameObject.activeSelf && !side.gameObject.activeSelf);
+		Assert.Same(follow.transform, CameraManager.CameraHolder.transform.parent);
+		Assert.Equal(2, OnScreenMessageManager.CameraNumber);
+		Frames(3f);
+		Near(new Vector3(0, 2, -4), follow.transform.position);
+		Near((new Vector3(0, 1.5f, 0) - follow.transform.position).normalized, follow.transform.forward);
+
+		FollowCamGui gui = Add<FollowCamGui>("FollowCamGui", g =>
+		{
+			g.targetHeightMax = g.cameraHeightMax = g.distanceMax = g.rotationDampMax = g.distanceDampMax = 10;
+			g.targetHeightLabel = Label(); g.cameraHeightLabel = Label(); g.distanceLabel = Label(); g.rotationDampeningLabel = Label(); g.distanceDampeningLabel = Label();
+			g.targetHeight = Add<UISlider>("s"); g.cameraHeight = Add<UISlider>("s"); g.distance = Add<UISlider>("s"); g.rotationDampening = Add<UISlider>("s"); g.distanceDampening = Add<UISlider>("s");
+		});
+		Assert.Equal(0.4f, gui.distance.value);
+		gui.distance.value = 0.8f;
+		Assert.Equal(8f, follow.distance);
+		Assert.Equal("8", gui.distanceLabel.text);
+
+		cameras.IncrementCamera();
+		Assert.Equal(4, OnScreenMessageManager.CameraNumber);
+		Assert.True(side.gameObject.activeSelf && !follow.gameObject.activeSelf);
+		Assert.Same(side.transform, CameraManager.CameraHolder.transform.parent);
+		cameras.IncrementCamera();
+		Assert.Equal(1, OnScreenMessageManager.CameraNumber);
+		Assert.True(hood.gameObject.activeSelf);
+
+		cameras.SetCamera(speed.transform);
+		Transform other = Go("Other").transform;
+		other.gameObject.AddComponent<Rigidbody>();
+		other.position = Vector3.right * 50;
+		CameraManager.SetTarget(other);
+		Assert.Same(other, side.targetTransform);
+		Frames(3f);
+		Near(new Vector3(50, 2, -4), speed.transform.position);
+		Assert.InRange(speed.camera.fieldOfView, 60.09f, 60.11f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TracksideCamerasPlaceByTypeAndResetWhenFar_ArrowAndFlyCameraFollowGround_ReflectionFollowsTruck()
+	{
+		Truck();
+		BoxCollider ground = Go("Ground").AddComponent<BoxCollider>();
+		ground.size = new Vector3(1000, 1, 1000);
+		ground.transform.position = Vector3.down * 1.5f;
+		CameraStationary[] side = Enum.GetValues(typeof(CameraStationary.StationaryCameraType)).Cast<CameraStationary.StationaryCameraType>()
+			.Select(type => Add<CameraStationary>("Trackside", c => c.camType = type)).ToArray();
+		Near(new Vector3(0, 2, -2), side[0].transform.position);
+		Near(new Vector3(0, -1, 1).normalized, side[0].transform.forward);
+		Near(new Vector3(0, 2, -2), side[1].transform.position);
+		Near(Vector3.forward, side[1].transform.forward);
+		Near(new Vector3(0, -0.5f, -2), side[2].transform.position);
+		Near(new Vector3(0, 0, -2), side[3].transform.position);
+		truck.transform.position = Vector3.forward * 300;
+		Engine.RunFrame(0.02f);
+		Near(new Vector3(0, 2, 298), side[0].transform.position);
+		Assert.False(CameraManager.CameraHolder.GetComponent<AudioListener>().enabled);
+		Engine.RunFrame(0.02f);
+		Assert.True(CameraManager.CameraHolder.GetComponent<AudioListener>().enabled);
+
+		TruckMainMaster.Instance.bodyMat = new ProceduralMaterial();
+		ReflectionCamera reflection = Add<ReflectionCamera>("Reflection", r => { r.cubemap = new Cubemap(16); r.gameObject.AddComponent<Camera>(); });
+		NextGateArrow arrow = Add<NextGateArrow>("Arrow", a => a.mask = 1);
+		arrow.transform.position = new Vector3(5, -5, 5);
+		arrow.StartRayCast();
+		Frames(0.2f);
+		Assert.Equal(truck.transform.position, reflection.transform.position);
+		Assert.Same(reflection.cubemap, TruckMainMaster.Instance.bodyMat.GetTexture("_Skybox"));
+		Assert.False(reflection.camera.enabled);
+		Near(new Vector3(5, 0, 5), arrow.transform.position);
+		arrow.StopRayCast();
+		arrow.transform.position = new Vector3(5, -5, 5);
+		Engine.RunFrame(0.02f);
+		Assert.Equal(-5f, arrow.transform.position.y);
+
+		FlyCamera fly = Add<FlyCamera>("Fly", f => { f.followGround = true; f.layerMask = 1; });
+		Assert.False(truck.gameObject.activeSelf);
+		Input.SetAxis("Vertical", -1f);
+		Engine.RunFrame(0.02f);
+		Near(new Vector3(0, 2, 10), fly.transform.position);
+		Input.SetButton("NextCamera", true);
+		Engine.RunFrame(0.02f);
+		Assert.Equal(0f, Time.timeScale);
+		fly.enabled = false;
+		Assert.True(truck.gameObject.activeSelf);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	static Collision Hit(Vector3 relativeVelocity, Vector3 point)
+	{
+		return new Collision { relativeVelocity = relativeVelocity, contacts = new[] { new ContactPoint { point = point } } };
+	}
+
+	static Rigidbody Body(string name, Vector3 velocity, float mass = 1)
+	{
+		Rigidbody body = Go(name).AddComponent<Rigidbody>();
+		body.velocity = velocity;
+		body.mass = mass;
+		return body;
+	}
+
+	[Fact]
+	public void CollisionProps_PiecesLoosenThenBreakOff_PanelsDentWithinLimit_FluidsDragByType_MudScrollsWithCar()
+	{
+		Transform car = Go("Car").transform;
+		car.gameObject.AddComponent<BreakablePieces>();
+		GameObject door = Go("Door", car);
+		door.layer = 5;
+		ConfigurableJoint joint = door.AddComponent<ConfigurableJoint>();
+		Go("Handle", door.transform).AddComponent<ConfigurableJoint>();
+		Go("Trim", car);
+		DeformChildren deform = Add<DeformChildren>("Body", d => { d.randomFactor = 0; d.updateCollider = true; });
+		MeshCollider bodyCollider = deform.gameObject.AddComponent<MeshCollider>();
+		GameObject panel = Go("Panel", deform.transform);
+		panel.AddComponent<DeformChild>();
+		panel.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right * 5 } };
+		panel.AddComponent<MeshRenderer>();
+		Engine.RunFrames(2, 0.02f);
+		Assert.NotNull(door.GetComponent<BreakablePiece>());
+		Assert.Single(car.GetComponentsInChildren<BreakablePiece>());
+
+		door.SendMessage("OnCollisionEnter", Hit(Vector3.one, Vector3.zero));
+		Assert.Equal(ConfigurableJointMotion.Locked, joint.angularXMotion);
+		Assert.True(float.IsPositiveInfinity(joint.breakForce));
+		door.SendMessage("OnCollisionEnter", Hit(Vector3.up * 15, Vector3.zero));
+		Assert.Equal(ConfigurableJointMotion.Limited, joint.angularXMotion);
+		door.SendMessage("OnCollisionEnter", Hit(Vector3.up * 15, Vector3.zero));
+		Assert.Equal(20f, joint.breakTorque);
+		UnityEngine.Object.DestroyImmediate(joint);
+		Engine.RunFrame(0.02f);
+		Assert.Null(door.transform.parent);
+		Assert.Equal(0, door.layer);
+		Assert.Null(door.GetComponent<BreakablePiece>());
+
+		Mesh mesh = panel.GetComponent<MeshFilter>().sharedMesh;
+		deform.SendMessage("OnCollisionEnter", Hit(Vector3.back * 0.5f, Vector3.forward * 0.4f));
+		Assert.Equal(Vector3.zero, mesh.vertices[0]);
+		deform.SendMessage("OnCollisionEnter", Hit(Vector3.back * 2, Vector3.forward * 0.4f));
+		Near(new Vector3(0, 0, -0.168f), mesh.vertices[0], 0.001f);
+		deform.SendMessage("OnCollisionEnter", Hit(Vector3.back * 20, Vector3.forward * 0.4f));
+		Near(new Vector3(0, 0, -0.4f), mesh.vertices[0], 0.001f);
+		Assert.Equal(Vector3.right * 5, mesh.vertices[1]);
+		Assert.Same(mesh, bodyCollider.sharedMesh);
+
+		UnityEngine.Random.seed = 7;
+		Rigidbody[] bodies = Enum.GetValues(typeof(FluidType)).Cast<FluidType>().Select(type =>
+		{
+			FluidDragObject fluid = Add<FluidDragObject>("Fluid", f => f.fluidType = type);
+			Rigidbody body = Body("Truck", Vector3.right * 10, 100);
+			Collider wheel = Go("Wheel", body.transform).AddComponent<SphereCollider>();
+			fluid.SendMessage("OnTriggerEnter", wheel);
+			return body;
+		}).ToArray();
+		Engine.RunFrame(0.02f);
+		Assert.Equal(new[] { 9.6f, 10f - 0.0008f, 9.64f }, bodies.Select(b => (float)Math.Round(b.velocity.x, 4)));
+		FluidDragObject mud = UnityEngine.Object.FindObjectOfType<FluidDragObject>();
+		mud.SendMessage("OnTriggerExit", bodies[0].GetComponentInChildren<Collider>());
+		Engine.RunFrame(0.02f);
+		Assert.Empty(bodies[0].GetComponentsInChildren<FluidDragForce>());
+
+		Material mudMaterial = new Material();
+		Mud puddle = Add<Mud>("Mud", m => m.gameObject.AddComponent<MeshRenderer>().sharedMaterial = mudMaterial);
+		Rigidbody truckBody = Body("Truck", new Vector3(10, 5, 0));
+		Engine.RunFrame(0.02f);
+		puddle.SendMessage("OnTriggerEnter", truckBody.gameObject.AddComponent<BoxCollider>());
+		Engine.RunFrames(10, 0.02f);
+		Near(new Vector2(0.2f, 0.1f), mudMaterial.mainTextureOffset, 0.001f);
+		puddle.SendMessage("OnTriggerExit");
+		Engine.RunFrames(10, 0.02f);
+		Near(new Vector2(0.2f, 0.1f), mudMaterial.mainTextureOffset, 0.001f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void FrameProps_ReplayPlaysBackLastWindow_ResetButtonRights_RoadNoiseBumps_TerrainTextureRead_RenderOrderSet()
+	{
+		Transform replayed = Go("Truck").transform;
+		replayed.gameObject.AddComponent<Animation>();
+		ReplaySystem replay = replayed.gameObject.AddComponent<ReplaySystem>();
+		Frames(20f);
+		replay.shouldRecord = false;
+		Engine.RunFrame(0.02f);
+		Assert.True(replay.isPlaying);
+		Frames(19.1f);
+		Assert.True(replay.isPlaying);
+		Frames(0.2f);
+		Assert.False(replay.isPlaying);
+		Engine.RunFrame(0.02f);
+		Assert.True(replay.shouldRecord && !replay.isPlaying);
+
+		Transform righted = Go("Righted").transform;
+		righted.gameObject.AddComponent<Reset>();
+		Engine.RunFrame(0.02f);
+		righted.rotation = Quaternion.Euler(0, 0, 170);
+		Input.SetButton("Reset", true);
+		Engine.RunFrame(0.02f);
+		Assert.Equal(Quaternion.identity, righted.rotation);
+		Assert.Equal(Vector3.up * 3, righted.position);
+
+		UnityEngine.Random.seed = 3;
+		RoadPhysicsNoise noise = Body("Noisy", Vector3.zero).gameObject.AddComponent<RoadPhysicsNoise>();
+		noise.forceMode = ForceMode.Impulse;
+		Frames(1f);
+		Assert.True(noise.rigidbody.velocity.y > 0);
+
+		TerrainData data = new TerrainData { size = new Vector3(100, 10, 100) };
+		float[,,] map = new float[10, 10, 4];
+		map[7, 3, 2] = 0.75f;
+		data.SetAlphamaps(0, 0, map);
+		Terrain terrain = Go("Terrain").AddComponent<Terrain>();
+		terrain.terrainData = data;
+		DetectTerrainTexture detect = Add<DetectTerrainTexture>("Wheel", d => d.terrain = terrain);
+		detect.transform.position = new Vector3(35, 0, 72);
+		MeshRenderer overlay = Go("Overlay").AddComponent<MeshRenderer>();
+		overlay.sharedMaterial = new Material();
+		overlay.gameObject.AddComponent<RenderOrder>();
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		System.IO.TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try { Engine.RunFrame(0.02f); }
+		finally { Console.SetOut(console); }
+		Assert.Contains("0,0,0.75,0", log.ToString());
+		Assert.Equal(-4000, overlay.sharedMaterial.renderQueue);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

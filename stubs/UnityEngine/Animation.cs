@@ -12,10 +12,10 @@ namespace UnityEngine
 
         public WrapMode wrapMode { get; set; }
 
-        // The curves are kept, not applied to the object.
+        // Copies of the curves are kept (later edits to a curve do not reach the clip), not applied to the object.
         public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
         {
-            if (curve != null) curves.Add(curve);
+            if (curve != null) curves.Add(new AnimationCurve(curve.keys));
         }
 
         // From the earliest key to the latest over all curves.
