@@ -339,6 +339,25 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
+	public void StateColours_GateMaterialsAndMapMarkersFollowEachStateAndType()
+	{
+		Level(1, 3, 1);
+		SaveManager.SaveObjectiveStates("Level1", "0|0,1,2|0");
+		TimedGate[] timed = Race<TimedGate>(1, 3, Vector3.zero);
+		ChallengeGate[][] challenges = Enumerable.Range(1, 3).Select(id => Race<ChallengeGate>(id, 3, Vector3.left * 100 * id)).ToArray();
+		ObjectiveManager.SetObjectivesAtLevelStart();
+		Assert.All(timed, g => Assert.Same(setup.blueGate, g.renderer.sharedMaterial));
+		Assert.Equal(new[] { setup.greenGate, setup.redGate, setup.redGate }, challenges.Select(g => g[2].renderer.sharedMaterial));
+
+		Minimap map = Minimap();
+		Func<ObjectiveState.ObjectiveStates, ObjectiveType, Color> colour = map.GetMarkerColor;
+		Assert.Equal(new[] { map.newTimedColor, map.newChallengeColor, map.completedTimedColor, map.completedChallengeColor, map.cashedOutColor, map.cashedOutColor },
+			new[] { colour(ObjectiveState.ObjectiveStates.New, ObjectiveType.TimedGate), colour(ObjectiveState.ObjectiveStates.New, ObjectiveType.ChallengeGate),
+				colour(ObjectiveState.ObjectiveStates.Completed, ObjectiveType.TimedGate), colour(ObjectiveState.ObjectiveStates.Completed, ObjectiveType.ChallengeGate),
+				colour(ObjectiveState.ObjectiveStates.CashedOut, ObjectiveType.TimedGate), colour(ObjectiveState.ObjectiveStates.CashedOut, ObjectiveType.ChallengeGate) });
+	}
+
+	[Fact]
 	public void TimedRace_StartsWithCountdown_IgnoresWrongGate_FinishPaysSavesCompletedAndBestTime()
 	{
 		OnScreenMessageManager messages;
@@ -358,12 +377,17 @@ public class GameplayTests : GameTest
 		Frames(3f);
 		Assert.Equal("GO!", messages.countdown.text);
 		Assert.False(EBrakebutton.isEbrakeEngaged);
+		Near(gates[1].transform.position + Vector3.up * 5, ObjectiveManager.nextGateArrow.position);
+		Assert.True(CurrentObjectiveStatsGUI.Instance.timer.activeSelf);
 
 		Trigger(gates[2]);
 		Assert.Equal(2, ObjectiveManager.nextGateID);
 		Trigger(gates[1]);
 		Assert.Same(setup.whiteGate, gates[1].renderer.sharedMaterial);
 		Assert.Same(setup.blueGate, gates[2].renderer.sharedMaterial);
+		Engine.RunFrame(0.02f);
+		Assert.Equal("2/3", CurrentObjectiveStatsGUI.Instance.gatesLabel.text);
+		Assert.Equal("4.52", CurrentObjectiveStatsGUI.Instance.timerLabel.text);
 		Trigger(gates[2]);
 
 		Assert.False(ObjectiveManager.isGateObjectiveActive);
@@ -870,5 +894,147 @@ public class GameplayTests : GameTest
 		Assert.Contains("0,0,0.75,0", log.ToString());
 		Assert.Equal(-4000, overlay.sharedMaterial.renderQueue);
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void LevelTools_CombineHomeMeshesByMaterialAndUndo_BakeColliders_DropObjectsToGround_StripRenderers()
+	{
+		Level();
+		Material paint = new Material { name = "paint" }, glass = new Material { name = "glass" };
+		Mesh edge = new Mesh { vertices = new[] { Vector3.zero, Vector3.right } };
+		Transform home = Go("Home", Go("World").transform).transform;
+		home.gameObject.SetActive(false);
+		CombineMeshes combiner = home.gameObject.AddComponent<CombineMeshes>();
+		combiner.isHome = true;
+		Func<string, Material, Vector3, int, GameObject> part = (name, material, at, layer) =>
+		{
+			GameObject g = Go(name, home);
+			g.transform.position = at;
+			g.layer = layer;
+			g.AddComponent<MeshFilter>().sharedMesh = edge;
+			g.AddComponent<MeshRenderer>().sharedMaterial = material;
+			return g;
+		};
+		GameObject[] parts = { part("Wall", paint, Vector3.right * 10, 0), part("Roof", paint, Vector3.forward * 5, 8), part("Window", glass, Vector3.up * 3, 0) };
+		part("Hidden", paint, Vector3.zero, 0).SetActive(false);
+		home.gameObject.SetActive(true);
+		Engine.RunFrame(0.02f);
+
+		Assert.Equal(new[] { "paint", "glass" }, setup.homeObjects.Select(g => g.name));
+		GameObject merged = setup.homeObjects[0];
+		Assert.Equal(new[] { Vector3.right * 10, Vector3.right * 11, Vector3.forward * 5, new Vector3(1, 0, 5) }, merged.GetComponent<MeshFilter>().sharedMesh.vertices);
+		Assert.Same(paint, merged.renderer.sharedMaterial);
+		Assert.Equal(8, merged.layer);
+		Assert.Same(home.parent, merged.transform.parent);
+		Assert.All(parts, p => Assert.False(p.activeSelf));
+		combiner.EnableIndividualParts();
+		Engine.RunFrame(0.02f);
+		Assert.All(parts, p => Assert.True(p.activeSelf));
+		Assert.True(merged == null);
+
+		PhysicMaterial rubber = new PhysicMaterial();
+		SphereCollider stone = Go("Stone").AddComponent<SphereCollider>();
+		stone.tag = "ToBeBaked";
+		stone.center = Vector3.up;
+		stone.transform.localPosition = Vector3.right * 2;
+		stone.transform.localScale = Vector3.one * 2;
+		MoveCollidersToSingleObject baker = Add<MoveCollidersToSingleObject>("Baked", b => { b.mat = rubber; b.start = true; });
+		BoxCollider ground = Go("Ground").AddComponent<BoxCollider>();
+		ground.size = new Vector3(100, 1, 100);
+		ground.transform.position = Vector3.down * 0.5f;
+		GameObject rock = Go("Rock");
+		rock.transform.position = new Vector3(3, 20, 4);
+		BoxCollider rockCollider = rock.AddComponent<BoxCollider>();
+		rock.AddComponent<ObjectMover>();
+		GameObject prop = Go("Prop");
+		prop.AddComponent<MeshFilter>();
+		prop.AddComponent<MeshRenderer>();
+		prop.AddComponent<ObjectMeshRendererDeleter>();
+		Engine.RunFrame(0.02f);
+
+		SphereCollider baked = baker.GetComponent<SphereCollider>();
+		Assert.Equal(new Vector3(2, 1, 0), baked.center);
+		Assert.Equal(1f, baked.radius);
+		Assert.Same(rubber, baked.sharedMaterial);
+		Assert.False(baker.start);
+		Assert.Equal(new Vector3(3, 0, 4), rock.transform.position);
+		Assert.False(rockCollider.enabled);
+		Assert.Null(rock.GetComponent<ObjectMover>());
+		Assert.Equal(new[] { typeof(Transform) }, prop.GetComponents<Component>().Select(c => c.GetType()));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void DrivingStatistics_AddDistanceAndTime_SavedEachMileAndMinute_DistanceAchievementsChecked()
+	{
+		Truck();
+		Level();
+		AchievementManager achievements = Add<AchievementManager>("Achievements", a => { a.truckDistanceGoals = new[] { 1f, 5f }; a.overallDistanceGoals = new[] { 1f }; });
+		truck.rigidbody.velocity = Vector3.forward * 50;
+		Func<float[]> saved = () => PlayerPrefs.GetString("XJayStatistics").Split(',').Select(float.Parse).ToArray();
+
+		Frames(30f);
+		Assert.False(PlayerPrefs.HasKey("XJayStatistics"));
+		Assert.Empty(achievements.unlocked);
+		Frames(4f);
+		Assert.InRange(saved()[0], 1609.4f, 1660f);
+		Assert.InRange(saved()[1], 32f, 33.3f);
+		Assert.Equal(new[] { "OverallDistance1", "TruckDistance1" }, achievements.unlocked);
+		Frames(27f);
+		Assert.InRange(saved()[1], 60f, 60.1f);
+		Assert.InRange(saved()[0], 3000f, 3010f);
+		Assert.Equal(saved()[0], float.Parse(PlayerPrefs.GetString("OverallStatistics").Split(',')[0]));
+
+		MainMenuButtons.Instance.isInMainMenu = true;
+		float distance = StatisticsManager.GetTruckStatistics().distanceTraveled;
+		Frames(1f);
+		Assert.Equal(distance, StatisticsManager.GetTruckStatistics().distanceTraveled);
+		Assert.InRange(StatisticsManager.GetTruckTimePlayed(), 61.9f, 62.1f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void Tools_HsvConvertsEverySectorBothWays_UpgradeMoneyTotals_PlaygroundCacheClonesEveryArray()
+	{
+		Color[] colors = { new Color(1, 0.5f, 0), new Color(0.2f, 1, 0), new Color(0, 1, 0.4f), new Color(0, 0.5f, 1), new Color(0.6f, 0, 1), new Color(1, 0, 0.5f), new Color(0.5f, 0.5f, 0.5f) };
+		ColorHSV[] hsv = colors.Select(c => new ColorHSV(c)).ToArray();
+		Assert.Equal(new[] { 30f, 108f, 144f, 210f, 276f, 330f, -1f }, hsv.Select(h => (float)Math.Round(h.h, 3)));
+		for (int i = 0; i < colors.Length; i++)
+		{
+			hsv[i].a = 1;
+			Color back = hsv[i].ToColor();
+			Near(new Vector3(colors[i].r, colors[i].g, colors[i].b), new Vector3(back.r, back.g, back.b), 0.0001f);
+		}
+		Assert.Equal(-1f, new ColorHSV(Color.black).h);
+
+		UpgradeMoneyTest money = Add<UpgradeMoneyTest>("UpgradeMoneyTest", m =>
+		{
+			m.curve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
+			m.steps = 4;
+			m.startingMoney = 100;
+			m.multiplier = 2;
+			m.addition = 10;
+			m.calc = true;
+		});
+		Engine.RunFrame(0.02f);
+		Assert.Equal(540f, money.total);
+		Assert.False(money.calc);
+
+		ParticlePlayground.PlaygroundCache cache = new ParticlePlayground.PlaygroundCache();
+		System.Reflection.FieldInfo[] fields = typeof(ParticlePlayground.PlaygroundCache).GetFields();
+		Func<Type, object> sample = t => t == typeof(bool) ? true : t == typeof(float) ? 7f : t == typeof(int) ? 7 : t == typeof(Vector3) ? Vector3.one : (object)new Color32(7, 7, 7, 7);
+		foreach (System.Reflection.FieldInfo f in fields)
+		{
+			Array values = Array.CreateInstance(f.FieldType.GetElementType(), 2);
+			values.SetValue(sample(f.FieldType.GetElementType()), 0);
+			f.SetValue(cache, values);
+		}
+		ParticlePlayground.PlaygroundCache clone = cache.Clone();
+		foreach (System.Reflection.FieldInfo f in fields)
+		{
+			Array original = (Array)f.GetValue(cache), copy = (Array)f.GetValue(clone);
+			Assert.NotSame(original, copy);
+			Assert.Equal(original.Cast<object>(), copy.Cast<object>());
+		}
 	}
 }
