@@ -113,8 +113,10 @@ public class GameplayTests : GameTest
 			g.gameObject.AddComponent<MeshRenderer>();
 			g.startIcon = Add<UISprite>("icon").gameObject;
 			g.objectiveNumberLabel = Label();
-			if (g is TimedGate) { ((TimedGate)(object)g).moneyValueLabel = Label(); ((TimedGate)(object)g).parTimeLabel = Label(); }
-			if (g is ChallengeGate) ((ChallengeGate)(object)g).moneyValueLabel = Label();
+			TimedGate timed = g as TimedGate;
+			ChallengeGate challenge = g as ChallengeGate;
+			if (timed != null) { timed.moneyValueLabel = Label(); timed.parTimeLabel = Label(); }
+			if (challenge != null) challenge.moneyValueLabel = Label();
 		}, group);
 	}
 
@@ -329,7 +331,7 @@ public class GameplayTests : GameTest
 		Level();
 		messages = Hud();
 		T[] gates = Race<T>(1, 3, Vector3.zero);
-		if (gates[0] is TimedGate) foreach (T g in gates) ((TimedGate)(object)g).laps = laps;
+		foreach (TimedGate g in gates.OfType<TimedGate>()) g.laps = laps;
 		ObjectiveManager.SetObjectivesAtLevelStart();
 		Engine.RunFrame(0.02f);
 		Trigger(gates[0]);
