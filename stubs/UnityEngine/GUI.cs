@@ -6,14 +6,23 @@ namespace UnityEngine
     public static class GUI
     {
         static readonly List<string> pressed = new List<string>();
+        static string typed;
 
         // For the host part: a player's click on the button with this label, answered once by
         // the next Button call that draws it.
         public static void PressButton(string text) => pressed.Add(text);
 
+        // For the host part: text a player types, taken by the next TextField drawn.
+        public static void TypeText(string text) => typed = text;
+
         public static bool Button(Rect position, string text) => pressed.Remove(text);
 
-        // Nothing is typed here, so the field keeps its text.
-        public static string TextField(Rect position, string text) => text;
+        // The field keeps its text unless the player typed something since it was last drawn.
+        public static string TextField(Rect position, string text)
+        {
+            string result = typed ?? text;
+            typed = null;
+            return result;
+        }
     }
 }
