@@ -11,9 +11,21 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-public class MenuTests : GameTest
+public class MenuTests : GameTest, IDisposable
 {
 	public MenuTests()
+	{
+		ResetStatics();
+	}
+
+	void IDisposable.Dispose()
+	{
+		Dispose();
+		ResetStatics();
+	}
+
+	// Static state the menus leave behind: the shared button lists, the hosts table, the screen and listener.
+	static void ResetStatics()
 	{
 		CameraSettingsElement.buttons.Clear();
 		SettingsButton.buttons.Clear();
