@@ -1,6 +1,5 @@
 // Stand-in for the Unibill billing plugin. It answers unpaid: the catalogue lists its items as
-// available to purchase, but a purchase never completes and a restore finds nothing. Only test
-// code may make a purchase complete, through Unibiller.PaymentAnswer, which nothing else sets.
+// available to purchase, but a purchase never completes and a restore finds nothing.
 using System;
 using System.Globalization;
 
@@ -49,13 +48,7 @@ public static class Unibiller
 
     public static UnibillState State { get; private set; }
 
-    public static event Action<UnibillState> onBillerReady;
-    public static event Action<PurchasableItem> onPurchaseCompleteEvent;
     public static event Action<bool> onTransactionsRestored;
-
-    // The store's answer to a purchase, for tests only: null (as everywhere outside tests) or
-    // false leaves the purchase pending for ever; true completes it.
-    public static Func<PurchasableItem, bool> PaymentAnswer;
 
     public static PurchasableItem[] AllPurchasableItems { get { return (PurchasableItem[])catalogue.Clone(); } }
 
@@ -64,18 +57,15 @@ public static class Unibiller
         get { return Array.FindAll(catalogue, i => i.isConsumable); }
     }
 
-    // A billing start: the catalogue is local, so it is initialised at once; then onBillerReady.
+    // A billing start: the catalogue is local, so it is initialised at once.
     public static void Initialise()
     {
         State = UnibillState.UNIBILL_INITIALISED;
-        if (onBillerReady != null) onBillerReady(State);
     }
 
+    // The purchase is left pending for ever: nothing is paid here.
     public static void initiatePurchase(PurchasableItem item)
     {
-        if (item == null || State != UnibillState.UNIBILL_INITIALISED) return;
-        if (PaymentAnswer != null && PaymentAnswer(item) && onPurchaseCompleteEvent != null)
-            onPurchaseCompleteEvent(item);
     }
 
     // Nothing was bought before, so a restore completes with nothing restored.
