@@ -22,7 +22,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = 0f;
+            deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0f;
             frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
