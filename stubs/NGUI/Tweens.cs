@@ -11,7 +11,6 @@ public abstract class UITweener : MonoBehaviour
     float mFactor;
     float mDirection = 1f;
 
-    public float tweenFactor { get { return mFactor; } }
 
     public void PlayForward() { Play(true); }
     public void PlayReverse() { Play(false); }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public bool CompareTag(string t) { return gameObjectValue.tag == t; }
 
         public T GetComponent<T>() where T : class { return gameObjectValue.GetComponent<T>(); }
-        public Component GetComponent(System.Type type) { return gameObjectValue.GetComponent(type); }
         public T[] GetComponents<T>() where T : class { return gameObjectValue.GetComponents<T>(); }
         public T GetComponentInChildren<T>() where T : class { return gameObjectValue.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : class { return gameObjectValue.GetComponentsInChildren<T>(); }
@@ -65,7 +64,6 @@ namespace UnityEngine
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
         public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) c.Stop(); }
-        public static void print(object message) { Debug.Log(message); }
 
         internal override void ResetForCopy(GameObject owner)
         {

@@ -96,11 +96,6 @@ namespace UnityEngine
                 if (go.activeInHierarchy && (go.name == name || Engine.PathOf(go) == name.TrimStart('/'))) return go;
             return null;
         }
-        public static GameObject FindWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             List<GameObject> list = new List<GameObject>();

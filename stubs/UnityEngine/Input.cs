@@ -10,7 +10,6 @@ namespace UnityEngine
         static Dictionary<string, float> axes = new Dictionary<string, float>();
         static Dictionary<string, int> buttons = new Dictionary<string, int>();
         static Dictionary<KeyCode, int> keys = new Dictionary<KeyCode, int>();
-        public static Vector3 mousePosition;
 
         // Host part: set an axis value, or press (true) and release (false) a button or key.
         // A press counts as "down" during the next frame only.
@@ -19,12 +18,11 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool pressed) { if (pressed) keys[key] = Time.frameCount + 1; else keys.Remove(key); }
 
         public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
         public static bool GetButton(string name) { return buttons.ContainsKey(name); }
         public static bool GetButtonDown(string name) { int f; return buttons.TryGetValue(name, out f) && f == Time.frameCount; }
         public static bool GetKey(KeyCode key) { return keys.ContainsKey(key); }
         public static bool GetKeyDown(KeyCode key) { int f; return keys.TryGetValue(key, out f) && f == Time.frameCount; }
 
-        internal static void Reset() { axes.Clear(); buttons.Clear(); keys.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { axes.Clear(); buttons.Clear(); keys.Clear(); }
     }
 }

@@ -62,7 +62,6 @@ namespace UnityEngine
         public void SetProceduralColor(string inputName, Color value) => values[inputName] = value;
         public Color GetProceduralColor(string inputName) => Get<Color>(inputName);
         public void SetProceduralFloat(string inputName, float value) => values[inputName] = value;
-        public float GetProceduralFloat(string inputName) => Get<float>(inputName);
         public void SetProceduralEnum(string inputName, int value) => values[inputName] = value;
         public int GetProceduralEnum(string inputName) => Get<int>(inputName);
 

@@ -16,7 +16,6 @@ namespace UnityEngine
         int[] tris = new int[0];
 
         public Bounds bounds { get; set; }
-        public int vertexCount => verts.Length;
 
         // Reads and writes copy the arrays, as Unity does.
         public Vector3[] vertices { get => (Vector3[])verts.Clone(); set => verts = Copy(value); }

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool isDestroyed;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.isDestroyed; }
@@ -46,17 +45,8 @@ namespace UnityEngine
             foreach (Object o in Engine.FindAll(typeof(T))) list.Add((T)o);
             return list.ToArray();
         }
-        public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Engine.FindAll(type)).ToArray(); }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Copy(original); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = (T)Copy(original);
-            Transform t = copy is GameObject ? ((GameObject)(Object)copy).transform : ((Component)(Object)copy).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return copy;
-        }
 
         // Copies a GameObject with its children and components, pointing references inside the copied
         // hierarchy at the copies and copying lists and serializable values, as Unity's Instantiate does.
@@ -136,7 +126,7 @@ namespace UnityEngine
                 foreach (object item in a) b.Add(CopyValue(item, map));
                 return b;
             }
-            if (v.GetType().IsSerializable && !(v is IEnumerable))
+            if ((v.GetType().Attributes & TypeAttributes.Serializable) != 0 && !(v is IEnumerable))
             {
                 object c = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
                 map[v] = c;

@@ -30,9 +30,7 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         public PhysicMaterial sharedMaterial;
-        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
         public abstract Bounds bounds { get; }
 
         internal Bounds WorldBounds(Vector3 center, Vector3 size)
@@ -71,7 +69,6 @@ namespace UnityEngine
     {
         public Mesh sharedMesh;
         public bool smoothSphereCollisions;
-        public bool convex;
         public override Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
@@ -79,7 +76,7 @@ namespace UnityEngine
     {
         public Vector3 velocity, angularVelocity;
         public float mass = 1f, drag, angularDrag = 0.05f;
-        public bool isKinematic, useGravity = true;
+        public bool isKinematic;
         public RigidbodyConstraints constraints;
         Vector3 force;
 
@@ -107,8 +104,7 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public Vector3 point, normal;
-        public Collider thisCollider, otherCollider;
+        public Vector3 point;
     }
 
     public class Collision
@@ -116,25 +112,18 @@ namespace UnityEngine
         public Vector3 relativeVelocity;
         public ContactPoint[] contacts = new ContactPoint[0];
         public Rigidbody rigidbody;
-        public Collider collider;
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : rigidbody != null ? rigidbody.gameObject : null; } }
-        public Transform transform { get { return gameObject == null ? null : gameObject.transform; } }
     }
 
     public struct Ray
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) { return origin + direction * distance; }
     }
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
-        public float distance;
+        public Vector3 point;
         public Collider collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public static class Physics
@@ -157,24 +146,22 @@ namespace UnityEngine
                 Collider c = (Collider)o;
                 if (!c.enabled || c is MeshCollider || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 float t;
-                Vector3 normal;
-                if (Intersect(c.bounds, origin, dir, out t, out normal) && t <= best)
+                if (Intersect(c.bounds, origin, dir, out t) && t <= best)
                 {
                     best = t;
                     found = true;
-                    hit = new RaycastHit { point = origin + dir * t, normal = normal, distance = t, collider = c };
+                    hit = new RaycastHit { point = origin + dir * t, collider = c };
                 }
             }
             return found;
         }
 
-        static bool Intersect(Bounds b, Vector3 origin, Vector3 direction, out float t, out Vector3 normal)
+        // Slab test of a ray against an axis-aligned box: the entry distance, 0 when the origin is inside.
+        static bool Intersect(Bounds b, Vector3 origin, Vector3 direction, out float t)
         {
             float[] o = { origin.x, origin.y, origin.z }, d = { direction.x, direction.y, direction.z };
-            float[] lo = { b.min.x, b.min.y, b.min.z }, hi = { b.max.x, b.max.y, b.max.z }, n = new float[3];
-            float tmin = 0f, tmax = float.MaxValue;
-            int axis = -1;
-            normal = Vector3.zero;
+            float[] lo = { b.min.x, b.min.y, b.min.z }, hi = { b.max.x, b.max.y, b.max.z };
+            float tmax = float.MaxValue;
             t = 0f;
             for (int i = 0; i < 3; i++)
             {
@@ -184,14 +171,10 @@ namespace UnityEngine
                     continue;
                 }
                 float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
-                if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-                if (t1 > tmin) { tmin = t1; axis = i; }
-                if (t2 < tmax) tmax = t2;
-                if (tmin > tmax) return false;
+                t = Mathf.Max(t, Mathf.Min(t1, t2));
+                tmax = Mathf.Min(tmax, Mathf.Max(t1, t2));
+                if (t > tmax) return false;
             }
-            t = tmin;
-            if (axis >= 0) n[axis] = d[axis] > 0 ? -1f : 1f;
-            normal = new Vector3(n[0], n[1], n[2]);
             return true;
         }
     }

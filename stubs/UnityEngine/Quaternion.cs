@@ -39,12 +39,6 @@ namespace UnityEngine
             return n > 0f ? new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n) : identity;
         }
 
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return d > 1f - 1e-6f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-        }
-
         // Rotates about Z, then X, then Y (q = qy * qx * qz), angles in degrees.
         public static Quaternion Euler(float x, float y, float z)
         {

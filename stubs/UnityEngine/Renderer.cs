@@ -52,14 +52,10 @@ namespace UnityEngine
     {
         Vector3[] positions = new Vector3[2];
 
-        public void SetVertexCount(int count) => System.Array.Resize(ref positions, count < 0 ? 0 : count);
-
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0 || index >= positions.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
             positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index) => positions[index];
     }
 }

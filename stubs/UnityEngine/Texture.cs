@@ -33,18 +33,12 @@ namespace UnityEngine
         public Color GetPixel(int x, int y) => pixels[Index(x, y)];
         public void SetPixel(int x, int y, Color color) => pixels[Index(x, y)] = color;
         public Color[] GetPixels() => (Color[])pixels.Clone();
-        public void SetPixels(Color[] colors)
-        {
-            if (colors == null || colors.Length != pixels.Length) throw new System.ArgumentException("Array size must be at least width*height");
-            colors.CopyTo(pixels, 0);
-        }
         public Color32[] GetPixels32()
         {
             Color32[] result = new Color32[pixels.Length];
             for (int i = 0; i < pixels.Length; i++) result[i] = pixels[i];
             return result;
         }
-        public void Apply() { }
     }
 
     public class Cubemap : Texture

@@ -4,7 +4,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
@@ -14,7 +13,6 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
             realtimeSinceStartup += dt;
@@ -22,7 +20,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0f;
+            deltaTime = time = realtimeSinceStartup = 0f;
             frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;

@@ -17,7 +17,6 @@ namespace UnityEngine
             get { return parentValue; }
             set { SetParent(value, true); }
         }
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == parentValue) return;
@@ -39,9 +38,6 @@ namespace UnityEngine
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
         internal void AttachTo(Transform newParent) { parentValue = newParent; newParent.children.Add(this); }
 
-        public Transform root { get { return parentValue == null ? this : parentValue.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public Transform Find(string path)
         {
             Transform t = this;
@@ -92,9 +88,6 @@ namespace UnityEngine
         public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
-        public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -102,7 +95,5 @@ namespace UnityEngine
             Vector3 d = worldPosition - position;
             if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d, worldUp);
         }
-        public void Translate(Vector3 translation) { position = position + rotation * translation; }
-        public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
     }
 }

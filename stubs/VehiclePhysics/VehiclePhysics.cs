@@ -112,11 +112,10 @@ public class DashBoard : MonoBehaviour
     public float odometer;
     public string odometerText = "";
 
-    // Picks up the Drivetrain under its truck (the current one when it sits outside a truck).
+    // Picks up the current truck's Drivetrain.
     public void SetDrivetrain()
     {
-        drivetrain = transform.root.GetComponentInChildren<Drivetrain>();
-        if (drivetrain == null) drivetrain = Drivetrain.instance;
+        drivetrain = Drivetrain.instance;
     }
 
     // Shows the distance held in odometer on the odometer's display.
