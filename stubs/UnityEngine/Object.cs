@@ -126,7 +126,7 @@ namespace UnityEngine
                 foreach (object item in a) b.Add(CopyValue(item, map));
                 return b;
             }
-            if ((v.GetType().Attributes & TypeAttributes.Serializable) != 0 && !(v is IEnumerable))
+            if (Attribute.IsDefined(v.GetType(), typeof(SerializableAttribute)) && !(v is IEnumerable))
             {
                 object c = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
                 map[v] = c;
