@@ -19,11 +19,13 @@ public class UnibillImplementation : MonoBehaviour
 		}
 	}
 
-	public UnibillState billerState;
+	public UnibillState billerState
+	{
+		get { return Unibiller.State; }
+	}
 
 	void Start()
 	{
 		Unibiller.Initialise();
-		billerState = UnibillState.UNIBILL_INITIALISED;
 	}
 }

@@ -18,15 +18,6 @@ public class GarageTests : GameTest
 		return g;
 	}
 
-	// A restart of the game: a fresh scene and fresh statics, the saves read again from their file.
-	static GarageScene Restart()
-	{
-		Engine.Reset();
-		PurchaseManager.shoppingCart = new PurchaseManager.ShoppingCart();
-		PurchaseManager.lastUpgrade = new PurchaseManager.LastUpgrade();
-		PurchaseManager.upgradeUnlocks = null;
-		return Open();
-	}
 
 	static void Tap(Component button, int times = 1)
 	{
@@ -292,7 +283,8 @@ public class GarageTests : GameTest
 		UpgradeClasses.UpgradePricesJson price = g.master.upgradePrices;
 		Assert.Equal(100000 - 450 - price.TireWidth * 2 - price.IFS - 1500, money);
 
-		g = Restart();
+		Restart();
+		g = Open();
 		Assert.Equal(money, MoneyManager.CurrentMoney);
 		Assert.Equal(100000 - money, StatisticsManager.GetTruckMoneySpent());
 		Assert.Equal(170f, g.drivetrain.maxPower);

@@ -9,6 +9,12 @@ public abstract class GameTest : System.IDisposable
 	protected GameTest()
 	{
 		PlayerPrefs.DeleteAll();
+		Restart();
+	}
+
+	// A fresh start of the game: an empty scene and fresh statics, the saves read again from their file.
+	protected static void Restart()
+	{
 		Engine.Reset();
 		PurchaseManager.shoppingCart = new PurchaseManager.ShoppingCart();
 		PurchaseManager.lastUpgrade = new PurchaseManager.LastUpgrade();

@@ -110,16 +110,10 @@ public class UIDragScrollView : MonoBehaviour
     }
 }
 
-// Lays its active children out in name order, cellWidth apart along a line and cellHeight apart
-// between lines (maxPerLine 0 = one line).
+// Lays its active children out in name order, cellWidth apart along one line.
 public class UIGrid : UIWidgetContainer
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    public int maxPerLine = 0;
 
     public void Reposition()
     {
@@ -127,16 +121,8 @@ public class UIGrid : UIWidgetContainer
         foreach (Transform child in transform)
             if (child.gameObject.activeSelf) children.Add(child);
         children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-
-        int x = 0, y = 0;
-        foreach (Transform t in children)
-        {
-            float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, 0f - cellHeight * y, z)
-                : new Vector3(cellWidth * y, 0f - cellHeight * x, z);
-            if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
-        }
+        for (int i = 0; i < children.Count; i++)
+            children[i].localPosition = new Vector3(cellWidth * i, 0f, children[i].localPosition.z);
     }
 }
 

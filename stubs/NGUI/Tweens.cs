@@ -6,8 +6,6 @@ using UnityEngine;
 public abstract class UITweener : MonoBehaviour
 {
     public float duration = 1f;
-    public List<EventDelegate> onFinished = new List<EventDelegate>();
-
     float mFactor;
     float mDirection = 1f;
 
@@ -34,9 +32,7 @@ public abstract class UITweener : MonoBehaviour
         bool done = mDirection > 0f ? mFactor >= 1f : mFactor <= 0f;
         mFactor = Mathf.Clamp01(mFactor);
         OnUpdate(mFactor);
-        if (!done) return;
-        enabled = false;
-        EventDelegate.Execute(onFinished);
+        if (done) enabled = false;
     }
 
     protected abstract void OnUpdate(float factor);
@@ -67,12 +63,9 @@ public class TweenAlpha : UITweener
     }
 }
 
-// Plays the tweens on tweenTarget (its own object when unset, with its children when
-// includeChildren) and runs onFinished once they have all finished.
+// Plays the tweens on its own object and runs onFinished once they have all finished.
 public class UIPlayTween : MonoBehaviour
 {
-    public GameObject tweenTarget;
-    public bool includeChildren;
     public bool resetOnPlay;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
@@ -81,8 +74,7 @@ public class UIPlayTween : MonoBehaviour
 
     public void Play(bool forward)
     {
-        GameObject go = tweenTarget != null ? tweenTarget : gameObject;
-        mTweens = includeChildren ? go.GetComponentsInChildren<UITweener>() : go.GetComponents<UITweener>();
+        mTweens = GetComponents<UITweener>();
         foreach (UITweener tw in mTweens)
         {
             tw.Play(forward);

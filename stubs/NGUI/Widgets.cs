@@ -30,7 +30,7 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-    public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
+    public enum Type { Simple, Sliced }
 
     public Type type = Type.Simple;
 }

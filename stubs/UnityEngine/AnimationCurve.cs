@@ -39,7 +39,6 @@ namespace UnityEngine
             list.Insert(i, key);
             return i;
         }
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
 
         public void RemoveKey(int index) => list.RemoveAt(index);
 

@@ -39,7 +39,7 @@ namespace UnityEngine
                 if (d.Value <= Time.time) { pendingDestroys.Remove(d); DestroyNow(d.Key); }
         }
 
-        // Runs frames for the given time in steps of the given length.
+        // Runs the given number of frames, each of the given length.
         public static void RunFrames(int count, float deltaTime)
         {
             for (int i = 0; i < count; i++) RunFrame(deltaTime);

@@ -10,13 +10,11 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
-        public static bool fullScreen { get; set; } = true;
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
             Screen.height = height;
-            fullScreen = fullscreen;
         }
     }
 

@@ -29,22 +29,14 @@ namespace UnityEngine
             return r;
         }
 
-        // Copies the map in at (x, y), growing the held map to fit.
+        // Writes the map in at (x, y); a map that does not fit gets a held map sized to hold it.
         public void SetAlphamaps(int x, int y, float[,,] map)
         {
-            int h = Math.Max(alphamapHeight, y + map.GetLength(0)), w = Math.Max(alphamapWidth, x + map.GetLength(1));
-            int layers = Math.Max(alphamapLayers, map.GetLength(2));
-            if (h != alphamapHeight || w != alphamapWidth || layers != alphamapLayers)
-            {
-                float[,,] grown = new float[h, w, layers];
-                for (int j = 0; j < alphamapHeight; j++)
-                    for (int i = 0; i < alphamapWidth; i++)
-                        for (int l = 0; l < alphamapLayers; l++) grown[j, i, l] = maps[j, i, l];
-                maps = grown;
-            }
+            int h = y + map.GetLength(0), w = x + map.GetLength(1), layers = map.GetLength(2);
+            if (h > alphamapHeight || w > alphamapWidth || layers != alphamapLayers) maps = new float[h, w, layers];
             for (int j = 0; j < map.GetLength(0); j++)
                 for (int i = 0; i < map.GetLength(1); i++)
-                    for (int l = 0; l < map.GetLength(2); l++) maps[y + j, x + i, l] = map[j, i, l];
+                    for (int l = 0; l < layers; l++) maps[y + j, x + i, l] = map[j, i, l];
         }
     }
 }

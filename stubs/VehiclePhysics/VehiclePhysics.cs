@@ -40,36 +40,15 @@ public class Wheel : MonoBehaviour
     public SphereCollider sphereCollider;
     public Rigidbody body;
 
-    // Results of CalculateIdealSlipRatioIdealSlipAngle: slip ratio (0..1) and slip angle
-    // (degrees) at which the tyre's friction curve peaks.
-    public float idealSlipRatio;
-    public float idealSlipAngle;
-
     protected void Awake()
     {
         if (sphereCollider == null) sphereCollider = GetComponent<SphereCollider>();
         if (sphereCollider == null) sphereCollider = gameObject.AddComponent<SphereCollider>();
     }
 
-    // Samples the friction curves at the given number of steps and keeps the peaks.
+    // The tyre's slip curves belong to the driving simulation, which is not rebuilt here.
     public void CalculateIdealSlipRatioIdealSlipAngle(int steps)
     {
-        idealSlipRatio = Peak(steps, 1f, 10f, 1.65f, 0f);
-        idealSlipAngle = Peak(steps, 90f, 0.3f, 1.3f, -1f);
-    }
-
-    // A magic-formula curve sin(C*atan(B*x - E*(B*x - atan(B*x)))), searched over [0, range].
-    static float Peak(int steps, float range, float b, float c, float e)
-    {
-        float best = 0f, bestForce = float.MinValue;
-        for (int i = 1; i <= Math.Max(steps, 1); i++)
-        {
-            float x = range * i / Math.Max(steps, 1);
-            double bx = b * x;
-            float force = (float)Math.Sin(c * Math.Atan(bx - e * (bx - Math.Atan(bx))));
-            if (force > bestForce) { bestForce = force; best = x; }
-        }
-        return best;
     }
 }
 
@@ -109,8 +88,6 @@ public class Skidmarks : MonoBehaviour
 public class DashBoard : MonoBehaviour
 {
     public Drivetrain drivetrain;
-    public float odometer;
-    public string odometerText = "";
 
     // Picks up the current truck's Drivetrain.
     public void SetDrivetrain()
@@ -118,10 +95,9 @@ public class DashBoard : MonoBehaviour
         drivetrain = Drivetrain.instance;
     }
 
-    // Shows the distance held in odometer on the odometer's display.
+    // The odometer is drawn by the package's display, which is not rebuilt here.
     public void SetOdometer()
     {
-        odometerText = odometer.ToString("0.0");
     }
 }
 
