@@ -547,7 +547,7 @@ public class TruckMainMaster : MonoBehaviour
 			}
 			if (!isFromSave && increment != 0)
 			{
-				PurchaseManager.SelectUpgrade(CartPurchaseType.SuspensionFrontWidth, frontSuspTypeIndex, upgradePrices.SuspensionWidth * frontSuspWidthIndex, frontSuspWidthIndex);
+				PurchaseManager.SelectUpgrade(CartPurchaseType.SuspensionFrontWidth, frontSuspTypeIndex, 500 * frontSuspWidthIndex, frontSuspWidthIndex);
 			}
 		}
 		else
@@ -609,7 +609,7 @@ public class TruckMainMaster : MonoBehaviour
 			}
 			if (!isFromSave && increment != 0)
 			{
-				PurchaseManager.SelectUpgrade(CartPurchaseType.SuspensionRearWidth, rearSuspTypeIndex, upgradePrices.SuspensionWidth * rearSuspWidthIndex, rearSuspWidthIndex);
+				PurchaseManager.SelectUpgrade(CartPurchaseType.SuspensionRearWidth, rearSuspTypeIndex, 500 * rearSuspWidthIndex, rearSuspWidthIndex);
 			}
 		}
 	}
@@ -701,7 +701,7 @@ public class TruckMainMaster : MonoBehaviour
 			SuspensionWidth(0, FrontOrRear.Front, isFromSave, height);
 			if (!isFromSave && increment != 0)
 			{
-				PurchaseManager.SelectUpgrade(CartPurchaseType.SuspensionFrontHeight, frontSuspTypeIndex, upgradePrices.SuspensionHeight * frontSuspLiftIndex, frontSuspLiftIndex);
+				PurchaseManager.SelectUpgrade(CartPurchaseType.SuspensionFrontHeight, frontSuspTypeIndex, 500 * frontSuspLiftIndex, frontSuspLiftIndex);
 			}
 		}
 		else
@@ -734,7 +734,7 @@ public class TruckMainMaster : MonoBehaviour
 			SuspensionWidth(0, FrontOrRear.Rear, isFromSave, height);
 			if (!isFromSave && increment != 0)
 			{
-				PurchaseManager.SelectUpgrade(CartPurchaseType.SuspensionRearHeight, rearSuspTypeIndex, upgradePrices.SuspensionHeight * rearSuspLiftIndex, rearSuspLiftIndex);
+				PurchaseManager.SelectUpgrade(CartPurchaseType.SuspensionRearHeight, rearSuspTypeIndex, 500 * rearSuspLiftIndex, rearSuspLiftIndex);
 			}
 		}
 
@@ -931,7 +931,7 @@ public class TruckMainMaster : MonoBehaviour
 			{
 				ShoppingCartGUI.Instance.RemoveSuspensionPurchases(true, FrontOrRear.Front);
 
-				PurchaseManager.SelectUpgrade(CartPurchaseType.SuspensionFrontType, frontSuspTypeIndex, upgradePrices.IFS);
+				PurchaseManager.SelectUpgrade(CartPurchaseType.SuspensionFrontType, frontSuspTypeIndex, 2000);
 				frontSuspLiftIndex = TruckMainSlave.Instance.frontSuspensions[frontSuspTypeIndex].defaultHeightIndex;
 				frontSuspWidthIndex = TruckMainSlave.Instance.frontSuspensions[frontSuspTypeIndex].defaultWidthIndex;
 				SuspensionLift(0, FrontOrRear.Front, true);
@@ -1012,7 +1012,7 @@ public class TruckMainMaster : MonoBehaviour
 			{
 				ShoppingCartGUI.Instance.RemoveSuspensionPurchases(true, FrontOrRear.Rear);
 
-				PurchaseManager.SelectUpgrade(CartPurchaseType.SuspensionRearType, rearSuspTypeIndex, upgradePrices.IFS);
+				PurchaseManager.SelectUpgrade(CartPurchaseType.SuspensionRearType, rearSuspTypeIndex, 2000);
 				rearSuspLiftIndex = TruckMainSlave.Instance.rearSuspensions[rearSuspTypeIndex].defaultHeightIndex;
 				rearSuspWidthIndex = TruckMainSlave.Instance.rearSuspensions[rearSuspTypeIndex].defaultWidthIndex;
 				SuspensionLift(0, FrontOrRear.Rear, true);
@@ -1146,7 +1146,7 @@ public class TruckMainMaster : MonoBehaviour
 
 		if (!isFromSave)
 		{
-			PurchaseManager.SelectUpgrade(CartPurchaseType.TireWidth, tireWidthIndex, upgradePrices.TireWidth * tireWidthIndex);
+			PurchaseManager.SelectUpgrade(CartPurchaseType.TireWidth, tireWidthIndex, 1000 * tireWidthIndex);
 		}
 	}
 
@@ -1212,7 +1212,7 @@ public class TruckMainMaster : MonoBehaviour
 		if (!isFromSave)
 		{
 
-			PurchaseManager.SelectUpgrade(CartPurchaseType.TireHeight, tireHeightIndex, upgradePrices.TiresHeight * tireHeightIndex);
+			PurchaseManager.SelectUpgrade(CartPurchaseType.TireHeight, tireHeightIndex, 500 * tireHeightIndex);
 		}
 
 	}
@@ -1277,7 +1277,7 @@ public class TruckMainMaster : MonoBehaviour
 		if (!isFromSave)
 		{
 
-			PurchaseManager.SelectUpgrade(CartPurchaseType.RimHeight, wheelSizeIndex, upgradePrices.RimSize * wheelSizeIndex);
+			PurchaseManager.SelectUpgrade(CartPurchaseType.RimHeight, wheelSizeIndex, 500 * wheelSizeIndex);
 		}
 	}
 
@@ -1306,7 +1306,7 @@ public class TruckMainMaster : MonoBehaviour
 		if (!isFromSave)
 		{
 
-			PurchaseManager.SelectUpgrade(CartPurchaseType.RimType, wheelIndex, upgradePrices.RimStyle);
+			PurchaseManager.SelectUpgrade(CartPurchaseType.RimType, wheelIndex, 500);
 		}
 	}
 
@@ -1334,7 +1334,7 @@ public class TruckMainMaster : MonoBehaviour
 
 		if (!isFromSave)
 		{
-			PurchaseManager.SelectUpgrade(CartPurchaseType.TireType, tireIndex, upgradePrices.TireStyle);
+			PurchaseManager.SelectUpgrade(CartPurchaseType.TireType, tireIndex, 500);
 		}
 	}
 	#endregion

@@ -91,9 +91,8 @@ public class UpdateManager : MonoBehaviour
         {
             try
             {
-                var patch = JsonConvert.DeserializeObject<RealtimePatch>(dataString);
-                Debug.Log("Set realtimepatch: " + patch.levelCosts[1]);
-                rlPatch = patch;
+                rlPatch = JsonConvert.DeserializeObject<RealtimePatch>(dataString);
+                Debug.Log("Set realtimepatch: " + rlPatch.levelCosts[1]);
             }
             catch (Exception e)
             {

@@ -276,7 +276,7 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
-	public void ObjectivesAtLevelStart_GroupAndSortGates_ColourFromSavedStates_ShowOneCollectableInThree_HideDoneSecrets()
+	public void ObjectivesAtLevelStart_GroupAndSortGates_ColourFromSavedStates_ShowOneCollectableInTwo_HideDoneSecrets()
 	{
 		Level(2, 1, 2);
 		SaveManager.SaveObjectiveStates("Level1", "1,2|0|1,0");
@@ -296,8 +296,8 @@ public class GameplayTests : GameTest
 		Assert.All(timed1, g => Assert.Same(setup.orangeGate, g.renderer.sharedMaterial));
 		Assert.All(timed2, g => Assert.Same(setup.redGate, g.renderer.sharedMaterial));
 		Assert.All(challenge, g => Assert.Same(setup.greenGate, g.renderer.sharedMaterial));
-		Assert.Equal(2, collectables.Count(c => c.isActive && c.gameObject.activeSelf));
-		Assert.Equal(4, collectables.Count(c => !c.isActive && !c.gameObject.activeSelf));
+		Assert.Equal(3, collectables.Count(c => c.isActive && c.gameObject.activeSelf));
+		Assert.Equal(3, collectables.Count(c => !c.isActive && !c.gameObject.activeSelf));
 		Assert.False(secrets[1].gameObject.activeSelf);
 		Assert.True(secrets[1].GetComponent<Goat>().isCollected);
 		Assert.True(secrets[0].gameObject.activeSelf);
@@ -498,7 +498,7 @@ public class GameplayTests : GameTest
 		Trigger(taken);
 		Assert.Equal(2750, MoneyManager.CurrentMoney);
 		Assert.False(taken.isActive || taken.gameObject.activeSelf);
-		Assert.Equal(2, collectables.Count(c => c.isActive && c.gameObject.activeSelf));
+		Assert.Equal(3, collectables.Count(c => c.isActive && c.gameObject.activeSelf));
 		Assert.Empty(Engine.Exceptions);
 	}
 

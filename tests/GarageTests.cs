@@ -130,7 +130,6 @@ public class GarageTests : GameTest
 	{
 		GarageScene g = Open();
 		TireSizeGUI t = g.tireGUI;
-		UpgradeClasses.UpgradePricesJson price = g.master.upgradePrices;
 		Tap(t.widthUp);
 		Assert.All(g.wheels, w => Assert.Equal(13.5f * Inch, w.width, 5));
 		Assert.Equal(13.5f * Inch, UnityEngine.Object.FindObjectOfType<Skidmarks>().MARK_WIDTH, 5);
@@ -141,12 +140,12 @@ public class GarageTests : GameTest
 		Assert.Equal(1, g.wheelMat.GetProceduralEnum("Wheels"));
 		Tap(t.tireLeft);
 		Assert.Equal(2, g.wheelMat.GetProceduralEnum("Tires"));
-		int tires = price.TireWidth * 2 + price.RimSize * 2 + price.RimStyle + price.TireStyle;
+		int tires = 1000 * 2 + 500 * 2 + 500 + 500;
 		Assert.Equal(tires, PurchaseManager.shoppingCart.tiresCost);
 		Assert.Equal(tires.ToString("N0"), g.cart.tiresCost.text);
 		Tap(t.wheelRight, 3);
 		Assert.Equal(0, g.wheelMat.GetProceduralEnum("Wheels"));
-		Assert.Equal(tires - price.RimStyle, PurchaseManager.shoppingCart.tiresCost); // the owned style is free
+		Assert.Equal(tires - 500, PurchaseManager.shoppingCart.tiresCost); // the owned style is free
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -155,27 +154,26 @@ public class GarageTests : GameTest
 	{
 		GarageScene g = Open();
 		SuspensionSelectionGUI s = g.suspensionGUI;
-		UpgradeClasses.UpgradePricesJson price = g.master.upgradePrices;
 		Tap(s.frontTypeRight);
 		SuspensionModel ifs = g.frontSuspensions[1];
 		Assert.True(ifs.gameObject.activeSelf && ifs.model.activeSelf);
 		Assert.False(g.frontSuspensions[0].gameObject.activeSelf || g.frontSuspensions[0].model.activeSelf);
 		Assert.Equal(ifs.suspensionJoints[0].ifs.transform, g.wheels[0].transform.parent);
 		Assert.Equal(ifs.suspensionJoints[1].ifs.transform, g.wheels[1].transform.parent);
-		Assert.Equal(price.IFS, PurchaseManager.shoppingCart.suspensionCost);
+		Assert.Equal(2000, PurchaseManager.shoppingCart.suspensionCost);
 		Tap(s.frontWidthUp);
 		Assert.Equal(-0.5f - Inch, ifs.suspensionJoints[0].transform.localPosition.x, 5);
 		s.rearLiftUp.SendMessage("OnClick");
 		Assert.Equal(0.4f - 3 * Inch, g.rearSuspensions[0].transform.localPosition.y, 5);
 		Engine.RunFrames(3, 0.02f);
-		Assert.Equal(price.IFS + price.SuspensionWidth + price.SuspensionHeight * 3, PurchaseManager.shoppingCart.suspensionCost);
+		Assert.Equal(2000 + 500 + 500 * 3, PurchaseManager.shoppingCart.suspensionCost);
 		s.frontSpring.value = 0.8f;
 		s.rearDamp.value = 0.25f;
 		Assert.All(ifs.suspensionJoints, j => Assert.Equal(740f, j.configurableJoint.linearLimit.spring, 3));
 		Assert.Equal(30f, g.rearSuspensions[0].suspensionJoints[0].configurableJoint.linearLimit.damper, 3);
 		Tap(s.rearLiftUp);
 		Assert.False(s.rearLiftUp.gameObject.activeSelf);
-		Assert.Equal(price.IFS + price.SuspensionWidth + price.SuspensionHeight * 4, PurchaseManager.shoppingCart.suspensionCost);
+		Assert.Equal(2000 + 500 + 500 * 4, PurchaseManager.shoppingCart.suspensionCost);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -232,7 +230,7 @@ public class GarageTests : GameTest
 		ShoppingCartGUI c = g.cart;
 		Tap(g.powertrainGUI.powerUp);
 		Tap(g.tireGUI.widthUp);
-		Assert.Equal("- " + (450 + g.master.upgradePrices.TireWidth * 2).ToString("N0"), c.totalCost.text);
+		Assert.Equal("- 2,450", c.totalCost.text);
 		Assert.Equal(Color.red, c.totalCost.color);
 		Tap(g.tireGUI.widthDown, 2);
 		Assert.Equal(10.5f * Inch, g.wheels[0].width, 5);
@@ -280,8 +278,7 @@ public class GarageTests : GameTest
 		MoneyManager.AddMoney(100000);
 		Tap(g.cart.checkoutButton);
 		int money = MoneyManager.CurrentMoney;
-		UpgradeClasses.UpgradePricesJson price = g.master.upgradePrices;
-		Assert.Equal(100000 - 450 - price.TireWidth * 2 - price.IFS - 1500, money);
+		Assert.Equal(100000 - 450 - 1000 * 2 - 2000 - 1500, money);
 
 		Restart();
 		g = Open();
@@ -399,7 +396,7 @@ public class GarageTests : GameTest
 		Assert.Equal(22 * Inch / 2f, g.wheels[0].rimRadius, 5);
 		Assert.Equal(31 * Inch / 2f, g.wheels[0].radius, 5);
 		Assert.Equal((22 + 31) * Inch / 2f / 2.5f, g.wheels[0].sphereCollider.radius, 5);
-		Assert.Equal(g.master.upgradePrices.RimSize * 3, PurchaseManager.shoppingCart.tiresCost); // the owned height is free
+		Assert.Equal(500 * 3, PurchaseManager.shoppingCart.tiresCost); // the owned height is free
 	}
 
 	[Fact]

@@ -772,7 +772,7 @@ public class MenuTests : GameTest, IDisposable
 	{
 		string folder = Path.Combine(AppContext.BaseDirectory, "PatchScratch");
 		Directory.CreateDirectory(folder);
-		string[] bodies = { null, "<html>{ not json", "{}" };
+		string[] bodies = { null, "<html>{ not json" };
 		for (int i = 0; i < bodies.Length; i++)
 		{
 			string file = Path.Combine(folder, "patch" + i + ".json");

@@ -133,7 +133,7 @@ namespace Objectives
 			for(int f = 0; f < Collectables.Count; f++)
 			{
 				float increment = 35;
-				if(f % Mathf.CeilToInt(100/increment) != 0)
+				if(f % (int)(100/increment) != 0)
 				{
 					Collectables[f].gameObject.SetActive(false);
 					Collectables[f].isActive = false;
