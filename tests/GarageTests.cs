@@ -253,7 +253,8 @@ public class GarageTests : GameTest
 		Assert.Equal("2,1,1", Saved("XJayCurrentPowertrainOption"));
 		Assert.Equal(170f, g.drivetrain.maxPower);
 		Assert.Equal(17 * Inch / 2f, g.wheels[0].rimRadius, 5); // the truck reloaded from the saves
-		Tap(g.tireGUI.widthUp);
+		Tap(g.tireGUI.widthDown);
+		Assert.Equal(10.5f * Inch, g.wheels[0].width, 5);
 		Tap(c.cancelButton);
 		Assert.Equal(12.5f * Inch, g.wheels[0].width, 5);
 		Assert.Equal("- 0", c.totalCost.text);

@@ -368,7 +368,7 @@ public class MenuTests : GameTest, IDisposable
 			Engine.RunFrame(0.02f);
 			GUI.TypeText("Front");
 			GUI.PressButton("Save");
-			tool.SendMessage("OnGUI");
+			Engine.RunFrame(0.02f);
 			Assert.True(File.Exists(Path.Combine(folder, "views.txt")));
 
 			tool.views[0].ViewName = "Changed";

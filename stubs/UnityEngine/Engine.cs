@@ -18,7 +18,7 @@ namespace UnityEngine
         public static readonly List<Exception> Exceptions = new List<Exception>();
 
         // Runs one frame of the given length: Start for new components, FixedUpdate steps, Update,
-        // coroutines, LateUpdate, then the destroys asked for during the frame.
+        // coroutines, LateUpdate, OnGUI, then the destroys asked for during the frame.
         public static void RunFrame(float deltaTime)
         {
             Time.Advance(deltaTime);
@@ -35,6 +35,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Live())
                 foreach (Coroutine c in mb.coroutines.ToArray()) Step(c, false);
             foreach (MonoBehaviour mb in Live()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate", null, false);
+            foreach (MonoBehaviour mb in Live()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "OnGUI", null, false);
             foreach (KeyValuePair<Object, float> d in pendingDestroys.ToArray())
                 if (d.Value <= Time.time) { pendingDestroys.Remove(d); DestroyNow(d.Key); }
         }

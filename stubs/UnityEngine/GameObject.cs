@@ -82,10 +82,12 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children) Collect(child.gameObject, includeInactive, list);
         }
 
-        // Calls the named method on every MonoBehaviour of this object, as Unity's SendMessage does.
+        // Calls the named method on every MonoBehaviour of this object, as Unity's SendMessage does;
+        // an inactive object gets no message.
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
         public void SendMessage(string methodName, object value)
         {
+            if (!activeInHierarchy) return;
             foreach (Component c in components.ToArray())
                 if (c is MonoBehaviour && !c.isDestroyed) Engine.Call((MonoBehaviour)c, methodName, value, true);
         }
