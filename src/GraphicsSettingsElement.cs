@@ -41,6 +41,7 @@ public class GraphicsSettingsElement : MonoBehaviour
             GraphicsSettingsGUI.Instance.shadowsIndex = 0;
             GraphicsSettingsGUI.Instance.AdjustSetting(this, true);
          }
+         SaveManager.SetFirstPlay(0);
       }
    }
 

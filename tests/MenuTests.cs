@@ -441,6 +441,34 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	[Fact]
+	public void OnASlowDeviceOnlyTheFirstPlayDropsResolutionAndShadows()
+	{
+		GraphicsSettingsElement[] settings = SlowDeviceGraphics();
+		Assert.Equal(new[] { "Low", "Off" }, Array.ConvertAll(settings, s => s.label.text));
+		Assert.Equal(new[] { 0, 0 }, new[] { SaveManager.LoadResolutionDetail(), SaveManager.LoadShadowDetail() });
+		settings[0].SendMessage("OnPress", true);
+		settings[0].SendMessage("OnPress", true);
+		settings[1].SendMessage("OnPress", true);
+
+		Restart();
+		settings = SlowDeviceGraphics();
+		Assert.Equal(new[] { "High", "On" }, Array.ConvertAll(settings, s => s.label.text));
+		Assert.Equal(new[] { 2, 1 }, new[] { SaveManager.LoadResolutionDetail(), SaveManager.LoadShadowDetail() });
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A level start at 20 fps, run past the first play's fps checks (12 s, the level load, then 2 s and 4 s).
+	GraphicsSettingsElement[] SlowDeviceGraphics()
+	{
+		Add<SetupLevel>("SetupLevel").isLevelLoaded = true;
+		Add<UILabel>("Fps").gameObject.AddComponent<NGUIfps>();
+		Add<GraphicsSettingsGUI>("GraphicsSettings");
+		GraphicsSettingsElement[] settings = { Setting(GraphicsSettingsType.Resolution), Setting(GraphicsSettingsType.Shadows) };
+		for (int i = 0; i < 400; i++) Engine.RunFrame(0.05f);
+		return settings;
+	}
+
 	// ---- M5 sound ----
 
 	[Fact]
