@@ -212,21 +212,24 @@ public class UpgradeParts : MonoBehaviour
 				//if selected index, make part visible
 				if(selectedIndex == i)
 				{				
-						
+					bool isExcluded = false;
 					for(int j = 0 ; j < activePartCount ; j ++)
 					{
 						for(int k = 0 ; k < part.excludeList.Length ; k++)
 						{
 							if(truck.activePartsList[j] == part.excludeList[k])
 							{
+								isExcluded = true;
 								break;
 								
 							}
-							
+						}
+					}
+					if(!isExcluded)
+					{
 							part.partGameObject.SetActive(true);
 							truck.activePartsList.Add(part.globalPartID);					
-						}
-					}					
+					}
 				}
 			}	
 		}

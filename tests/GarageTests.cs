@@ -322,12 +322,23 @@ public class GarageTests : GameTest
 		Tap(old.button);
 		Assert.Equal("-12,-11,-10,-9,-7,-6,-5,-4,-3,-1,27,28", PlayerPrefs.GetString("XJaySetup"));
 
+		foreach (Transform t in g.bodyParts.transform) t.gameObject.SetActive(true); // the setup scene shows every part
 		UpgradeParts parts = NewUpgradeParts(prefab);
 		Engine.RunFrame(0.02f);
 		Assert.Equal("", ActiveParts(g));
 		Assert.Equal(new[] { "None", "Bar" }, parts.popupLists[6].items);
 		Engine.RunFrames(30, 0.02f);
 		Assert.Equal("27,28", ActiveParts(g));
+		UpgradeParts.Truck truck = parts.trucks[0];
+		UIPopupListAdvanced hood = parts.popupLists.First(l => l != null && l.name == "Hood");
+		hood.value = "Vented";
+		Assert.Equal("12,27,28", ActiveParts(g));
+		truck.bumpers[1].excludeList = new[] { 12 };
+		parts.popupLists.First(l => l != null && l.name == "Bumper").value = truck.bumpers[1].partName;
+		Assert.Equal("12,27,28", ActiveParts(g));
+		Assert.DoesNotContain(truck.bumpers[1].globalPartID, truck.activePartsList);
+		Tap(parts.button);
+		Assert.Equal("-12,-11,-10,-9,-8,-7,-6,-5,-4,-3,-2,-1,12,27,28", PlayerPrefs.GetString("XJaySetup"));
 
 		FillPartsScrollView view = AddTool<FillPartsScrollView>("PartsView", f =>
 		{
