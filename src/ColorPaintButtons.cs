@@ -71,10 +71,12 @@ public class ColorPaintButtons : ColorMainMenuParts
 		picker.SetColorPos(color);
 	}
 
+	// A part's first colour change in a cart puts one paint item in it, at a style's flat price.
 	void PickerChanged(Color newColor)
 	{
 		SubstanceManager.ChangeColor(type, newColor);
 		ColorChanged(newColor);
+		PurchaseManager.SelectUpgrade(CartPurchaseType.Paint, (int)type, 500);
 	}
 
 	public void ColorChanged(Color newColor)

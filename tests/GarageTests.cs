@@ -204,6 +204,7 @@ public class GarageTests : GameTest
 		GarageScene g = Open();
 		ColorPaintButtons body = g.paintButtons[0], ring = g.paintButtons[4];
 		Tap(body);
+		g.colorPicker.ChangeColor(new Vector2(0, 50));
 		g.colorPicker.ChangeColor(new Vector2(0, 100));
 		Color picked = g.colorPicker.color;
 		Assert.NotEqual(g.slave.colors.body, picked);
@@ -219,6 +220,11 @@ public class GarageTests : GameTest
 		Assert.Equal(g.colorPicker.color, g.wheelMat.GetProceduralColor("Ring_Color"));
 		Assert.NotEqual(picked, g.colorPicker.color);
 		Assert.Equal(picked, g.bodyMat.GetProceduralColor("Color_1"));
+		Assert.Equal("1,000", g.cart.paintCost.text); // one paint item a part
+		MoneyManager.AddMoney(1200);
+		Tap(g.cart.checkoutButton);
+		Assert.Equal(200, MoneyManager.CurrentMoney);
+		Assert.Equal(picked, g.bodyMat.GetProceduralColor("Color_1")); // the truck reloaded from the saves
 		Assert.Empty(Engine.Exceptions);
 		UICamera.currentCamera = null;
 	}
@@ -255,8 +261,13 @@ public class GarageTests : GameTest
 		Assert.Equal(17 * Inch / 2f, g.wheels[0].rimRadius, 5); // the truck reloaded from the saves
 		Tap(g.tireGUI.widthDown);
 		Assert.Equal(10.5f * Inch, g.wheels[0].width, 5);
+		Color saved = g.bodyMat.GetProceduralColor("Color_1");
+		Tap(g.paintButtons[0]);
+		g.colorPicker.ChangeColor(new Vector2(0, 100));
+		Assert.Equal("- 500", c.totalCost.text);
 		Tap(c.cancelButton);
 		Assert.Equal(12.5f * Inch, g.wheels[0].width, 5);
+		Assert.Equal(saved, g.bodyMat.GetProceduralColor("Color_1"));
 		Assert.Equal("- 0", c.totalCost.text);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -279,7 +290,7 @@ public class GarageTests : GameTest
 		MoneyManager.AddMoney(100000);
 		Tap(g.cart.checkoutButton);
 		int money = MoneyManager.CurrentMoney;
-		Assert.Equal(100000 - 450 - 1000 * 2 - 2000 - 1500, money);
+		Assert.Equal(100000 - 450 - 1000 * 2 - 2000 - 1500 - 500, money);
 
 		Restart();
 		g = Open();
