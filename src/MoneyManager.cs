@@ -11,14 +11,14 @@ public static class MoneyManager
 	public static int CurrentMoney
 	{
 		get { return int.Parse(Load("CurrentMoney", "0")); }
-		private set { Save("CurrentMoney", value.ToString()); }
+		private set { Save("CurrentMoney", value.ToString()); UpdateHud(); }
 	}
 
 	// Set when a multiplier is bought; 1 until then.
 	public static float MoneyMultiplier
 	{
 		get { return float.Parse(Load("MoneyMultiplier", "1"), CultureInfo.InvariantCulture); }
-		set { Save("MoneyMultiplier", value.ToString("R", CultureInfo.InvariantCulture)); }
+		set { Save("MoneyMultiplier", value.ToString("R", CultureInfo.InvariantCulture)); UpdateHud(); }
 	}
 
 	public static void AddMoney(int amount)
@@ -56,6 +56,12 @@ public static class MoneyManager
 	{
 		if (powertrainUpgradeCosts == null) CalculatePowertrainUpgradeCosts();
 		return powertrainUpgradeCosts;
+	}
+
+	// A level's HUD shows the changed wallet and multiplier once the collected-money message has reached it.
+	static void UpdateHud()
+	{
+		if (OnScreenMessageManager.Instance != null) OnScreenMessageManager.Instance.UpdateMoney();
 	}
 
 	static string Load(string key, string defaultValue)

@@ -580,6 +580,12 @@ public class GameplayTests : GameTest
 		Assert.Equal(new Vector3(11, 22, 0), messages.moneyCollectedMessage.GetComponent<TweenPosition>().from);
 		Frames(1.6f);
 		Assert.Equal("500", messages.moneyCollectedMessage.text);
+		Assert.Equal("0", messages.moneyLabel.text);
+		Frames(1.5f);
+		Assert.Equal("500", messages.moneyLabel.text); // once the message has flown to the label
+		MoneyManager.MoneyMultiplier = 3f;
+		Frames(3.1f);
+		Assert.Equal("3.00", messages.multiplierLabel.text);
 
 		messages.ShowMultiplierMessage();
 		Frames(4.9f);
