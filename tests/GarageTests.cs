@@ -272,6 +272,27 @@ public class GarageTests : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	// What a billing service does when a purchase completes; the stand-in never does it by itself.
+	static void CompletePurchase(string id)
+	{
+		var completed = (Action<PurchasableItem>)typeof(Unibiller).GetField("onPurchaseCompleteEvent", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+		completed(Array.Find(Unibiller.AllPurchasableItems, i => i.Id == id));
+	}
+
+	[Fact]
+	public void ACompletedPurchaseCreditsItsPackAndTheCartShowsIt()
+	{
+		GarageScene g = Open();
+		CompletePurchase("currency.small");
+		Assert.Equal(25000, MoneyManager.CurrentMoney);
+		Assert.Equal("25,000", g.cart.currentMoney.text);
+		CompletePurchase("multiplier.small");
+		Assert.Equal(1.5f, MoneyManager.MoneyMultiplier);
+		Assert.Equal(35000, MoneyManager.CurrentMoney);
+		Assert.Equal("35,000", g.cart.currentMoney.text);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	[Fact]
 	public void G8_EverySaveSurvivesARestart()
 	{

@@ -50,6 +50,11 @@ public static class Unibiller
 
     public static event Action<bool> onTransactionsRestored;
 
+    // Raised by a billing service when a purchase completes; this stand-in never raises it.
+#pragma warning disable CS0067
+    public static event Action<PurchasableItem> onPurchaseCompleteEvent;
+#pragma warning restore CS0067
+
     public static PurchasableItem[] AllPurchasableItems { get { return (PurchasableItem[])catalogue.Clone(); } }
 
     public static PurchasableItem[] AllConsumablePurchasableItems
