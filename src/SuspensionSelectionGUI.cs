@@ -44,6 +44,12 @@ public class SuspensionSelectionGUI : MonoBehaviour
 		rearDamp.onDragFinished += SaveManager.SaveSuspensionTuning;
 	}
 
+	// Opening the menu shows the arrows for the loaded truck, as the cart or a reload may have changed it.
+	void OnEnable()
+	{
+		if (TruckMainMaster.Instance != null && TruckMainMaster.Instance.selectedTruck != null) ResetSuspensionGUI();
+	}
+
 	void Lift(int increment, FrontOrRear side)
 	{
 		TruckMainMaster.Instance.SuspensionLift(increment, side);

@@ -31,6 +31,12 @@ public class TireSizeGUI : MonoBehaviour
 		EventDelegate.Add(tireRight.onClick, delegate { TruckMainMaster.Instance.TireSelect(1); });
 	}
 
+	// Opening the menu shows the arrows for the loaded truck, as the cart or a reload may have changed it.
+	void OnEnable()
+	{
+		if (TruckMainMaster.Instance != null && TruckMainMaster.Instance.selectedTruck != null) SetArrows();
+	}
+
 	public void TireHeightUp(bool isFromSave)
 	{
 		TruckMainMaster.Instance.TireHeight(1, isFromSave);

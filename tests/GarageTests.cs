@@ -25,6 +25,13 @@ public class GarageTests : GameTest
 		Engine.RunFrames(3, 0.02f);
 	}
 
+	// The player leaves a menu and opens it again.
+	static void Reopen(Component menu)
+	{
+		menu.gameObject.SetActive(false);
+		menu.gameObject.SetActive(true);
+	}
+
 	static string Saved(string key)
 	{
 		return new SimplerAES().Decrypt(PlayerPrefs.GetString(key));
@@ -154,6 +161,8 @@ public class GarageTests : GameTest
 	{
 		GarageScene g = Open();
 		SuspensionSelectionGUI s = g.suspensionGUI;
+		Reopen(s);
+		Assert.False(s.frontWidthDown.gameObject.activeSelf); // the loaded truck sits at the narrowest width
 		Tap(s.frontTypeRight);
 		SuspensionModel ifs = g.frontSuspensions[1];
 		Assert.True(ifs.gameObject.activeSelf && ifs.model.activeSelf);
@@ -174,6 +183,10 @@ public class GarageTests : GameTest
 		Tap(s.rearLiftUp);
 		Assert.False(s.rearLiftUp.gameObject.activeSelf);
 		Assert.Equal(2000 + 500 + 500 * 4, PurchaseManager.shoppingCart.suspensionCost);
+		g.cart.RemoveSuspensionPurchases(false);
+		Reopen(s);
+		Assert.True(s.rearLiftUp.gameObject.activeSelf && s.frontWidthUp.gameObject.activeSelf);
+		Assert.False(s.frontWidthDown.gameObject.activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -259,6 +272,8 @@ public class GarageTests : GameTest
 		Assert.Equal("2,1,1", Saved("XJayCurrentPowertrainOption"));
 		Assert.Equal(170f, g.drivetrain.maxPower);
 		Assert.Equal(17 * Inch / 2f, g.wheels[0].rimRadius, 5); // the truck reloaded from the saves
+		Reopen(g.tireGUI);
+		Assert.True(g.tireGUI.widthUp.gameObject.activeSelf);
 		Tap(g.tireGUI.widthDown);
 		Assert.Equal(10.5f * Inch, g.wheels[0].width, 5);
 		Color saved = g.bodyMat.GetProceduralColor("Color_1");
