@@ -26,6 +26,11 @@ public class CameraSettingsElement : MonoBehaviour {
         buttons.Add(this);
     }
 
+	private void OnDestroy()
+	{
+		buttons.Remove(this);
+	}
+
 	private void OnPress(bool isDown)
 	{
 		if (isDown)

@@ -64,8 +64,8 @@ public class CameraSettingsGUI : MonoBehaviour
 		}
 
 		string[] cameraStatesFromSave = s.Split(',');
-        // Cameras are numbered from one, and index i-1 reads the saved flag, so a saved string
-        // with fewer entries than numberOfCameras throws IndexOutOfRangeException here.
+        // Cameras are numbered from one, and index i-1 reads the saved flag; a camera past the
+        // saved entries (the count was raised) starts active, as on a first run.
         for (int i = 1; i <= numberOfCameras; i++)
         {
 			GameObject go = NGUITools.AddChild(grid.gameObject, buttonPrefab);
@@ -77,7 +77,7 @@ public class CameraSettingsGUI : MonoBehaviour
 			el.number = i;
 			el.label.text = i.ToString();
 
-			bool state = bool.Parse(cameraStatesFromSave[i - 1]);
+			bool state = i > cameraStatesFromSave.Length || bool.Parse(cameraStatesFromSave[i - 1]);
 
 			if (!state)
             {
