@@ -51,6 +51,7 @@ public class RevSplashAnimation : MonoBehaviour {
 		
 		if (!audio.isPlaying && audioWasPlayed)
 		{
+			audioWasPlayed = false;
 			offroad.GetComponent<TweenAlpha>().duration = 0.5f;
 			rev.GetComponent<TweenAlpha>().duration = 0.5f;
 			offroad.GetComponent<TweenAlpha>().ResetToBeginning();
