@@ -39,7 +39,7 @@ public class Settings {
 	
 	//Serializes the class as a string for local save
 	public string GetString( ){			
-		string saveString = string.Format( "{0},{1},{2},{3}",
+		string saveString = string.Format( System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}",
 				    					   sfxVolume, 
 										   musicVolume, 
 										   gfxQualityIndex,
@@ -51,8 +51,8 @@ public class Settings {
 	public static Settings MakeSettings( string saveString ){
 		
 		string[] saveStrings = saveString.Split(',');
-		Settings settings = new Settings( float.Parse( saveStrings[0] ),
-										  float.Parse( saveStrings[1] ),
+		Settings settings = new Settings( float.Parse( saveStrings[0], System.Globalization.CultureInfo.InvariantCulture ),
+										  float.Parse( saveStrings[1], System.Globalization.CultureInfo.InvariantCulture ),
 										  System.Convert.ToInt32( saveStrings[2] ),
 										  (UnitsOfMeasure.SystemOfUnits)System.Convert.ToInt32( saveStrings[3] )
 		);
