@@ -78,8 +78,8 @@ public class UpdateManager : MonoBehaviour
             if (start >= 0)
                 returnedText = www.text.Substring(start).Trim();
         }
-        if (start >= 0)
-            callback(returnedText);
+        www.Dispose();
+        callback(returnedText);
     }
 
     private void ParseJson(string firstDataString)
