@@ -28,8 +28,8 @@ public class MenuCameraTool : MonoBehaviour
         public string ViewName;
 
         /// <summary>
-        /// Zoom goes through culture-sensitive ToString, and MenuViewJson.Convert reads it back
-        /// with float.Parse, so saving and loading must use the same number format.
+        /// Zoom is written with the invariant culture, as MenuViewJson.Convert reads it back, so
+        /// the file reads the same on any machine.
         /// </summary>
         public MenuViewJson Convert()
         {
@@ -37,7 +37,7 @@ public class MenuCameraTool : MonoBehaviour
             {
                 HorizontalRotation = HorizontalRotation.MyToString(),
                 VerticalRotation = VerticalRotation.MyToString(),
-                Zoom = Zoom.ToString(),
+                Zoom = Zoom.ToString(System.Globalization.CultureInfo.InvariantCulture),
                 TargetPosition = TargetPosition.MyToString(),
                 ViewName = ViewName
             };
@@ -64,7 +64,7 @@ public class MenuCameraTool : MonoBehaviour
             {
                 HorizontalRotation = HorizontalRotation.MyToVector3(),
                 VerticalRotation = VerticalRotation.MyToVector3(),
-                Zoom = float.Parse(Zoom),
+                Zoom = float.Parse(Zoom, System.Globalization.CultureInfo.InvariantCulture),
                 TargetPosition = TargetPosition.MyToVector3(),
                 ViewName = ViewName
             };
@@ -105,8 +105,7 @@ public class MenuCameraTool : MonoBehaviour
 
     /// <summary>
     /// Changing this in the inspector also starts a blend, because Update compares it with
-    /// savedViewIndex, but Update increments it first. Setting it to 2 blends to index 3, or wraps
-    /// to 0 when only three views exist.
+    /// savedViewIndex, and blends to that view (past the last view it wraps to 0).
     /// </summary>
     [Space(20)]
     public int currentViewIndex = 0;
@@ -267,10 +266,11 @@ public class MenuCameraTool : MonoBehaviour
             showSaveDialog = true;
         }
 
-        // With an empty views list the wrap leaves index 0, and views[0] throws.
-        if (Input.GetKeyDown(KeyCode.C) || Input.GetButtonDown("NextCamera") || (savedViewIndex != currentViewIndex))
+        // With an empty views list there is no view to blend to.
+        if (views.Count > 0 && (Input.GetKeyDown(KeyCode.C) || Input.GetButtonDown("NextCamera") || (savedViewIndex != currentViewIndex)))
         {
-            currentViewIndex++;
+            if (savedViewIndex == currentViewIndex)
+                currentViewIndex++;
 
             if (currentViewIndex > (views.Count - 1))
             {
