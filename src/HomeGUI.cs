@@ -95,11 +95,14 @@ public class HomeGUI : MonoBehaviour
          switch (type)
          {
             case FetchType.Image:
+               request.Dispose();
                yield break;
             case FetchType.Text:
                Load(request.text);
                break;
          }
       }
+
+      request.Dispose();
    }
 }

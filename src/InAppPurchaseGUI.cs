@@ -111,6 +111,8 @@ public class InAppPurchaseGUI : MonoBehaviour
       {
          isConnectedToInternet = true;
       }
+
+      www.Dispose();
    }
 
    //Closes the IAP and runs any specified functions afterwards.
@@ -215,7 +217,7 @@ public class InAppPurchaseGUI : MonoBehaviour
             if (item.Id.Contains("currency"))
             {
                GameObject g = NGUITools.AddChild(currencyGrid.gameObject, currencyPrefab);
-               g.name = g.name + count;
+               g.name = g.name + count++;
                g.GetComponent<IAPButton>().UnibillItem = item;
                g.transform.localScale = new Vector3(.7f, .7f, 1);
                currencyItems.Add(g.GetComponent<IAPButton>(), item);
@@ -224,7 +226,7 @@ public class InAppPurchaseGUI : MonoBehaviour
             else if (item.Id.Contains("multiplier"))
             {
                GameObject g = NGUITools.AddChild(multiplierGrid.gameObject, multiplierPrefab);
-               g.name = g.name + count2;
+               g.name = g.name + count2++;
                g.GetComponent<IAPButton>().UnibillItem = item;
                g.transform.localScale = new Vector3(.7f, .7f, 1);
                multiplierItems.Add(g.GetComponent<IAPButton>(), item);
