@@ -60,8 +60,6 @@ public class FlexyRamps : MonoBehaviour
 	{
 		if(currentTime <= 0f)
 		{
-			currentTime = cooldownTime;
-		
 			RepositionRamps();
 			
 			if(rampsAreOn)
@@ -78,6 +76,7 @@ public class FlexyRamps : MonoBehaviour
 			}
 			
 			rampsAreOn = !rampsAreOn;
+			currentTime = cooldownTime;
 		}
 	}
 

@@ -36,10 +36,10 @@ public class GarageDragCamera : MonoBehaviour {
 			// camera 2 units.
 			pos = new Vector3(pos.x + (delta.x / moveAmount), pos.y, pos.z);
 			
-			// The limits are tested against the position before this move, so a step across a
-			// limit is applied now and pulled back on the next drag. The clamps treat the first
-			// bay as the highest x and the last bay as the lowest.
-			if (draggableCamera.transform.position.x < centerOfBays[centerOfBays.Count - 1].position.x - endsBuffer) { // If we are trying to scroll past the edge, limit it
+			// The limits are tested against the position after this move, so a step across a
+			// limit stops at it. The clamps treat the first bay as the highest x and the last
+			// bay as the lowest.
+			if (pos.x < centerOfBays[centerOfBays.Count - 1].position.x - endsBuffer) { // If we are trying to scroll past the edge, limit it
 				
 				draggableCamera.transform.position = new Vector3(centerOfBays[centerOfBays.Count - 1].position.x - endsBuffer, 
 				                                      draggableCamera.transform.position.y, 
@@ -47,7 +47,7 @@ public class GarageDragCamera : MonoBehaviour {
 				
 				
 			}
-			else if (draggableCamera.transform.position.x > centerOfBays[0].position.x + endsBuffer) {
+			else if (pos.x > centerOfBays[0].position.x + endsBuffer) {
 				
 				draggableCamera.transform.position = new Vector3(centerOfBays[0].position.x + endsBuffer, 
 				                                      draggableCamera.transform.position.y, 

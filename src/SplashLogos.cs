@@ -46,9 +46,9 @@ public class SplashLogos : MonoBehaviour
 
         while (particles.turbulenceStrength < turbulenceMaxStrength)
         {
-            particles.turbulenceStrength += turbulenceIncreaseSpeed * Time.fixedDeltaTime;
-            particles.gravity += new Vector3(turbulenceIncreaseSpeed * Time.fixedDeltaTime, 0, 0);
-            particles.scale += turbulenceIncreaseSpeed * Time.fixedDeltaTime * 0.5f;
+            particles.turbulenceStrength += turbulenceIncreaseSpeed * Time.deltaTime;
+            particles.gravity += new Vector3(turbulenceIncreaseSpeed * Time.deltaTime, 0, 0);
+            particles.scale += turbulenceIncreaseSpeed * Time.deltaTime * 0.5f;
             yield return null;
         }
 
