@@ -1,6 +1,7 @@
 // Menus, settings, home screen, store and splash (issue 6, jobs M1-M14), each started as the game starts it.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -359,6 +360,10 @@ public class MenuTests : GameTest, IDisposable
 				t.zoomSpeed = 0.5f;
 			});
 			Frames(0.6f);
+			Input.SetKey(KeyCode.C, true);
+			Engine.RunFrame(0.02f);
+			Assert.Empty(Engine.Exceptions);
+			Input.SetKey(KeyCode.C, false);
 			Input.SetKey(KeyCode.A, true);
 			Engine.RunFrames(5, 0.02f);
 			Input.SetKey(KeyCode.A, false);
@@ -503,9 +508,33 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	[Fact]
+	public void SettingsSavedWhereTheDecimalSeparatorIsACommaComeBackTheSame()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			Settings settings = new Settings();
+			settings.SetUnits((int)UnitsOfMeasure.SystemOfUnits.Metric);
+			settings.SetSfx(0.5f);
+			Restart();
+			settings = SaveManager.LoadSettings();
+			Assert.Equal(new[] { 0.5f, 1f }, new[] { settings.GetSfx(), settings.GetMusic() });
+			Assert.Equal(UnitsOfMeasure.SystemOfUnits.Metric, settings.GetUnits());
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
 	// ---- M6 camera toggles ----
 
-	static CameraSettingsGUI CameraToggles()
+	static CameraSettingsGUI CameraToggles(int count = 3)
 	{
 		GameObject prefab = Go("CameraButton", Prefabs());
 		prefab.AddComponent<UISprite>();
@@ -516,7 +545,7 @@ public class MenuTests : GameTest, IDisposable
 		{
 			g.grid = Add<UIGrid>("Grid", g.transform);
 			g.buttonPrefab = prefab;
-			g.numberOfCameras = 3;
+			g.numberOfCameras = count;
 			g.activeColorLabel = Color.white;
 			g.inactiveColorLabel = Color.red;
 		});
@@ -569,6 +598,14 @@ public class MenuTests : GameTest, IDisposable
 		buttons[1].SendMessage("OnPress", true);
 		Assert.Equal("True,False,False", SaveManager.LoadActiveCameras());
 		Assert.Equal(Color.white, buttons[0].label.color);
+
+		// The settings scene opened again, with a fourth camera since the save: it starts on.
+		UnityEngine.Object.DestroyImmediate(settings.gameObject);
+		settings = CameraToggles(4);
+		Assert.Equal(new List<bool> { true, false, false, true }, settings.cameraStates);
+		CameraSettingsElement.buttons[1].SendMessage("OnPress", true);
+		Assert.Equal("True,True,False,True", SaveManager.LoadActiveCameras());
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	// ---- M7 settings tabs ----
@@ -817,6 +854,22 @@ public class MenuTests : GameTest, IDisposable
 			UnityEngine.Object.DestroyImmediate(news.gameObject);
 		}
 		Directory.Delete(folder, true);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ALaterReplyWithoutJsonRepricesThePowertrainFromTheInspector()
+	{
+		UpdateManager update = Updater(PatchUrl);
+		Engine.RunFrame(0.02f);
+		Assert.Equal(3250, MoneyManager.GetPowertrainUpgradeCosts()[29]);
+		UnityEngine.Object.DestroyImmediate(update.gameObject);
+		string file = Path.Combine(AppContext.BaseDirectory, "maintenance.html");
+		File.WriteAllText(file, "<html>Down for maintenance</html>");
+		Updater("file://" + file);
+		Engine.RunFrame(0.02f);
+		File.Delete(file);
+		Assert.Equal(1000, MoneyManager.GetPowertrainUpgradeCosts()[29]);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -1073,7 +1126,9 @@ public class MenuTests : GameTest, IDisposable
 			s.gameObject.AddComponent<AudioSource>().clip = new AudioClip("rev", 1f);
 			s.offroad = Add<UISprite>("Offroad", s.transform).transform;
 			s.rev = Add<UISprite>("Rev", s.transform).transform;
-			s.offroad.gameObject.AddComponent<TweenAlpha>().to = 0f;
+			TweenAlpha fade = s.offroad.gameObject.AddComponent<TweenAlpha>();
+			fade.to = 0f;
+			fade.duration = 4f;
 			s.rev.gameObject.AddComponent<TweenAlpha>();
 			s.loadingWorld = Add<UIPanel>("LoadingWorld");
 			s.loadingWorld.alpha = 0f;
@@ -1084,6 +1139,7 @@ public class MenuTests : GameTest, IDisposable
 		Frames(2.4f);
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.True(splash.offroad.gameObject.activeSelf);
+		Assert.Equal(0f, splash.offroad.GetComponent<UISprite>().alpha);
 		Frames(1f);
 		Assert.Equal(2, Application.loadedLevel);
 		Assert.False(splash.offroad.gameObject.activeSelf || splash.rev.gameObject.activeSelf);
