@@ -76,7 +76,7 @@ public class CameraStationary : MonoBehaviour, ICamera {
 	}
 	
 	void FixedUpdate() {
-		if (targetTransform == null) {
+		if (targetTransform == null && TruckMainSlave.Instance != null) {
 			SetCameraTarget(TruckMainSlave.Instance.transform);
 		} 
 		if (targetTransform != null) {

@@ -67,7 +67,7 @@ public class DeformChildren : MonoBehaviour
 							sleep = false;
 							Vector3[] vertices = child.mesh.vertices;
 							
-							Matrix4x4 localToWorldMatrix1 = transform.worldToLocalMatrix;
+							Matrix4x4 localToWorldMatrix1 = child.go.transform.worldToLocalMatrix;
 							for(int i = 0; i < vertices.Length; ++i)
 							{
 								Vector3 localContactPoint = localToWorldMatrix1.MultiplyPoint(contactPoints[contactIndex].point);
@@ -75,7 +75,7 @@ public class DeformChildren : MonoBehaviour
 								
 								if((localContactPoint - vertices[i]).sqrMagnitude < deformRadiusSqr)
 								{
-									vertices[i] += localRelativeVelocity * (Mathf.Max((deformRadius - (localContactPoint - vertices[i]).sqrMagnitude) / deformRadiusSqr * multiplier, maxDeformPerHitSqr) + Random.Range(0.0f, randomFactor));
+									vertices[i] += localRelativeVelocity * (Mathf.Min((deformRadius - (localContactPoint - vertices[i]).sqrMagnitude) / deformRadiusSqr * multiplier, maxDeformPerHitSqr) + Random.Range(0.0f, randomFactor));
 									if(maxDeform > 0)
 									{
 										if((vertices[i] - child.permaVerts[i]).sqrMagnitude > maxDeformSqr)
@@ -91,7 +91,7 @@ public class DeformChildren : MonoBehaviour
 							
 							if(updateCollider)
 							{
-								GetComponent<MeshCollider>().sharedMesh = child.mesh;
+								child.go.GetComponent<MeshCollider>().sharedMesh = child.mesh;
 							}
 						}
 					}

@@ -22,8 +22,8 @@ public class DetectTerrainTexture : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		int posX = (int)(((transform.position.x - terrainPos.x) / terrainData.size.x) * terrainData.alphamapWidth);
-		int posZ = (int)(((transform.position.z - terrainPos.z) / terrainData.size.z) * terrainData.alphamapHeight);
+		int posX = Mathf.Clamp((int)(((transform.position.x - terrainPos.x) / terrainData.size.x) * terrainData.alphamapWidth), 0, terrainData.alphamapWidth - 1);
+		int posZ = Mathf.Clamp((int)(((transform.position.z - terrainPos.z) / terrainData.size.z) * terrainData.alphamapHeight), 0, terrainData.alphamapHeight - 1);
 		splatmapData = terrainData.GetAlphamaps(posX, posZ, 1, 1);
 		
 		texture1Level = splatmapData[0,0,0];

@@ -9,6 +9,7 @@ public class FluidDragForce : MonoBehaviour
 	
 	public FluidType fluidType;
 	public FluidForces forces;
+	public FluidDragObject fluidObject;
 	
 	private Vector3 randomDirection = Vector3.zero;
 	

@@ -16,6 +16,7 @@ public class FluidDragObject : MonoBehaviour
 	{
 		FluidDragForce temp = col.gameObject.AddComponent<FluidDragForce>();
 		temp.SetFluidType(fluidType);
+		temp.fluidObject = this;
 	}
 	
 	void OnTriggerExit(Collider col)
@@ -23,7 +24,8 @@ public class FluidDragObject : MonoBehaviour
 		FluidDragForce[] forces = col.gameObject.GetComponents<FluidDragForce>();
 		foreach(FluidDragForce force in forces)
 		{
-			Destroy(force);
+			if(force.fluidObject == this)
+				Destroy(force);
 		}
 	}
 }

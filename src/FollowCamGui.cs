@@ -45,11 +45,11 @@ public class FollowCamGui : MonoBehaviour
 		rotationDampening.value = followCam.rotationDampening / rotationDampMax;
 		distanceDampening.value = followCam.distanceDampening / distanceDampMax;
 		
-		targetHeight.onChange.Add(new EventDelegate(TargetHeightChanged));
-		cameraHeight.onChange.Add(new EventDelegate(CameraHeightChanged));
-		distance.onChange.Add(new EventDelegate(DistanceChanged));
-		rotationDampening.onChange.Add(new EventDelegate(RotationDampeningChanged));
-		distanceDampening.onChange.Add(new EventDelegate(DistanceDampeningChanged));
+		EventDelegate.Add(targetHeight.onChange, TargetHeightChanged);
+		EventDelegate.Add(cameraHeight.onChange, CameraHeightChanged);
+		EventDelegate.Add(distance.onChange, DistanceChanged);
+		EventDelegate.Add(rotationDampening.onChange, RotationDampeningChanged);
+		EventDelegate.Add(distanceDampening.onChange, DistanceDampeningChanged);
 	}
 	
 	public void TargetHeightChanged()

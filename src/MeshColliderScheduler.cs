@@ -43,7 +43,7 @@ public class MeshColliderScheduler : MonoBehaviour
             index++;
             if (index % 5 == 0)
             {
-                LevelManager.Instance.loadingWorld.GetComponent<LoadingWorld>().Increment((float)index/(colliderObjects.Count -1));
+                LevelManager.Instance.loadingWorld.GetComponent<LoadingWorld>().Increment((float)index/colliderObjects.Count);
                 yield return 0;
             }
         }

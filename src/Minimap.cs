@@ -299,6 +299,10 @@ public class Minimap : MonoBehaviour
             mapSprite.mainTexture = level2;
         }
         
+        if (ObjectiveManager.objectiveStates == null)
+        {
+            ObjectiveManager.objectiveStates = new ObjectiveState();
+        }
         ObjectiveManager.objectiveStates.LoadObjectiveStates(LevelManager.Instance.currentLevel);
 
         
@@ -308,10 +312,6 @@ public class Minimap : MonoBehaviour
         remainingChallengeLabel.text = ObjectiveManager.objectiveStates.challengesCompleted + "/" + LevelManager.Instance.GetChallengesCount(LevelManager.Instance.currentLevel);
         
         
-        if (ObjectiveManager.objectiveStates == null)
-        {
-            ObjectiveManager.objectiveStates = new ObjectiveState();
-        }
 
         for (int i = 0; i < timedGateMarkers.Count; i++)
         {

@@ -80,7 +80,7 @@ public class ReplaySystem : MonoBehaviour
 	{
 		timePrevious = Time.realtimeSinceStartup;
 		trans = transform;
-		maxKeyframesCount = 960;
+		maxKeyframesCount = Mathf.RoundToInt(secondsToRecord / Time.fixedDeltaTime);
 		animation.wrapMode = WrapMode.Once;
 		clip = new AnimationClip();
 	}
@@ -144,6 +144,7 @@ public class ReplaySystem : MonoBehaviour
 
 		animation["clip"].wrapMode = WrapMode.Once;
 		animation.Play();
+		animation["clip"].time = curveX[0].time;
 
 	}
 

@@ -26,7 +26,7 @@ public class Mud : MonoBehaviour
             {
                 direction = car.velocity;
                 offsetX = Mathf.Lerp(offsetX, offsetX + direction.x, Time.deltaTime * .1f);
-                offsetY = Mathf.Lerp(offsetY, offsetY + direction.y, Time.deltaTime * .1f);
+                offsetY = Mathf.Lerp(offsetY, offsetY + direction.z, Time.deltaTime * .1f);
                 material.mainTextureOffset = new Vector2(offsetX, offsetY);
             }
         }

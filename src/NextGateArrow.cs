@@ -20,7 +20,7 @@ public class NextGateArrow : MonoBehaviour
             Ray ray = new Ray(trans.position + (Vector3.up*1000), Vector3.down);
             RaycastHit hit;
 
-            if (Physics.Raycast(ray, out hit, 1000, mask))
+            if (Physics.Raycast(ray, out hit, 2000, mask))
             {
                 transform.position = hit.point + (Vector3.up*1f);
             }

@@ -151,9 +151,9 @@ public class ObjectiveState
         {
             string[] types = objectiveStateString.Split('|');
 
-            string[] timedRaceStrings = types[0].Split(',');
-            string[] challengeStrings = types[1].Split(',');
-            string[] secretStrings = types[2].Split(',');
+            string[] timedRaceStrings = types[0].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] challengeStrings = types[1].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] secretStrings = types[2].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             for (int i = 0; i < timedRaceStrings.Length; i++)
             {

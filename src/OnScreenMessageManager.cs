@@ -80,7 +80,7 @@ public class OnScreenMessageManager : MonoBehaviour
 	
 	void Start()
 	{		
-		multiplierLabel.text = MoneyManager.MoneyMultiplier.ToString();
+		multiplierLabel.text = string.Format("{0:0.00}", MoneyManager.MoneyMultiplier);
 		moneyLabel.text = string.Format("{0:N00}", MoneyManager.CurrentMoney);
 	}
     public void ShowMultiplierMessage()

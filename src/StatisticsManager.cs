@@ -84,6 +84,8 @@ public class StatisticsManager : MonoBehaviour
     public static void SetTruckStatistics(Statistics stats)
     {
         truckStatistics = stats;
+        previousTruckDistance = 0;
+        previousTimePlayed = 0;
     }
 
     public static Statistics GetOverallStatistics()

@@ -80,18 +80,18 @@ public class TruckCameras : MonoBehaviour {
 	}
 	
 	public void IncrementCamera(){
-		activeCameras[cameraIndex].gameObject.SetActive(false);
+		allCameras[cameraIndex].gameObject.SetActive(false);
 		int beginning = cameraIndex;
 		do {
 			cameraIndex++;
+			if(cameraIndex > allCameras.Count - 1){
+				cameraIndex = 0;
+			}
 			if(cameraIndex == beginning){
 				break;
 			}
-			if(cameraIndex > activeCameras.Count - 1){
-				cameraIndex = 0;
-			}
-		} while (CameraSettingsGUI.Instance.cameraStates[cameraIndex] == false);
-		SetCamera(activeCameras[cameraIndex]);
+		} while (CameraSettingsGUI.Instance.cameraStates[cameraIndex] == false || !activeCameras.Contains(allCameras[cameraIndex]));
+		SetCamera(allCameras[cameraIndex]);
 	}
 	
 	

@@ -259,9 +259,9 @@ public class GameplayTests : GameTest
 		Assert.True(loading.gameObject.activeSelf);
 		Engine.RunFrame(0.02f);
 		Assert.Equal(5, terrain.GetComponentsInChildren<MeshCollider>().Length);
-		Assert.Equal(14, lit());
+		Assert.Equal(13, lit());
 		Engine.RunFrame(0.02f);
-		Assert.Equal(28, lit());
+		Assert.Equal(25, lit());
 		for (int i = 0; i < 10 && !setup.isLevelLoaded; i++) Engine.RunFrame(0.02f);
 
 		Assert.True(setup.isLevelLoaded);
@@ -322,6 +322,11 @@ public class GameplayTests : GameTest
 		Assert.Equal(new[] { 2, 1, 1, 0, 1, 1 }, new[] { loaded.timedRacesCompleted, loaded.timedRacesRemaining,
 			loaded.challengesCompleted, loaded.challengesRemaining, loaded.secretsCompleted, loaded.secretsRemaining });
 		Assert.Equal("2,0,1|1|0,1", loaded.GetSaveString());
+
+		SaveManager.SaveObjectiveStates("Level1", "|1|");
+		ObjectiveState empty = new ObjectiveState();
+		Assert.Equal(new[] { 0, 1, 0 }, new[] { empty.timedRaces.Count, empty.challengesCompleted, empty.secrets.Count });
+		Assert.Equal("|1|", empty.GetSaveString());
 	}
 
 	// A race level: truck, HUD and one race of three gates, its start gate asking to start on the trigger.
@@ -516,6 +521,7 @@ public class GameplayTests : GameTest
 		Collectable[] collectables = Enumerable.Range(1, 6).Select(Collectable).ToArray();
 		foreach (Collectable c in collectables) c.transform.position = new Vector3(c.singularID * 10, 0, c.singularID);
 		ObjectiveManager.SetObjectivesAtLevelStart();
+		ObjectiveManager.objectiveStates = null;
 		setup.isLevelLoaded = true;
 		Minimap map = global::Minimap.Instance;
 		Engine.RunFrame(0.02f);
@@ -703,6 +709,15 @@ public class GameplayTests : GameTest
 		cameras.IncrementCamera();
 		Assert.Equal(1, OnScreenMessageManager.CameraNumber);
 		Assert.True(hood.gameObject.activeSelf);
+		cameras.RemoveActiveCamera("Follow");
+		cameras.IncrementCamera();
+		Assert.Equal(4, OnScreenMessageManager.CameraNumber);
+		Assert.True(side.gameObject.activeSelf && !hood.gameObject.activeSelf && !follow.gameObject.activeSelf);
+		cameras.SetCamera(hood);
+		CameraSettingsGUI.Instance.cameraStates = new System.Collections.Generic.List<bool> { false, false, false, false };
+		cameras.IncrementCamera();
+		Assert.Equal(1, OnScreenMessageManager.CameraNumber);
+		Assert.True(hood.gameObject.activeSelf);
 
 		cameras.SetCamera(speed.transform);
 		Transform other = Go("Other").transform;
@@ -748,6 +763,9 @@ public class GameplayTests : GameTest
 		Assert.Same(reflection.cubemap, TruckMainMaster.Instance.bodyMat.GetTexture("_Skybox"));
 		Assert.False(reflection.camera.enabled);
 		Near(new Vector3(5, 0, 5), arrow.transform.position);
+		arrow.transform.position = new Vector3(5, 5, 5);
+		Engine.RunFrame(0.02f);
+		Near(new Vector3(5, 0, 5), arrow.transform.position);
 		arrow.StopRayCast();
 		arrow.transform.position = new Vector3(5, -5, 5);
 		Engine.RunFrame(0.02f);
@@ -790,11 +808,16 @@ public class GameplayTests : GameTest
 		Go("Handle", door.transform).AddComponent<ConfigurableJoint>();
 		Go("Trim", car);
 		DeformChildren deform = Add<DeformChildren>("Body", d => { d.randomFactor = 0; d.updateCollider = true; });
-		MeshCollider bodyCollider = deform.gameObject.AddComponent<MeshCollider>();
-		GameObject panel = Go("Panel", deform.transform);
-		panel.AddComponent<DeformChild>();
-		panel.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right * 5 } };
-		panel.AddComponent<MeshRenderer>();
+		GameObject[] panels = { Go("Panel", deform.transform), Go("Hood", deform.transform) };
+		panels[1].transform.localPosition = Vector3.forward * 10;
+		foreach (GameObject p in panels)
+		{
+			p.AddComponent<DeformChild>();
+			p.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right * 5 } };
+			p.AddComponent<MeshRenderer>();
+			p.AddComponent<MeshCollider>();
+		}
+		GameObject panel = panels[0];
 		Engine.RunFrames(2, 0.02f);
 		Assert.NotNull(door.GetComponent<BreakablePiece>());
 		Assert.Single(car.GetComponentsInChildren<BreakablePiece>());
@@ -816,11 +839,15 @@ public class GameplayTests : GameTest
 		deform.SendMessage("OnCollisionEnter", Hit(Vector3.back * 0.5f, Vector3.forward * 0.4f));
 		Assert.Equal(Vector3.zero, mesh.vertices[0]);
 		deform.SendMessage("OnCollisionEnter", Hit(Vector3.back * 2, Vector3.forward * 0.4f));
-		Near(new Vector3(0, 0, -0.168f), mesh.vertices[0], 0.001f);
+		Near(new Vector3(0, 0, -0.08f), mesh.vertices[0], 0.001f);
 		deform.SendMessage("OnCollisionEnter", Hit(Vector3.back * 20, Vector3.forward * 0.4f));
 		Near(new Vector3(0, 0, -0.4f), mesh.vertices[0], 0.001f);
 		Assert.Equal(Vector3.right * 5, mesh.vertices[1]);
-		Assert.Same(mesh, bodyCollider.sharedMesh);
+		Mesh hood = panels[1].GetComponent<MeshFilter>().sharedMesh;
+		deform.SendMessage("OnCollisionEnter", Hit(Vector3.back * 2, new Vector3(0, 0, 10.4f)));
+		Near(new Vector3(0, 0, -0.08f), hood.vertices[0], 0.001f);
+		Assert.Same(mesh, panel.GetComponent<MeshCollider>().sharedMesh);
+		Assert.Same(hood, panels[1].GetComponent<MeshCollider>().sharedMesh);
 
 		UnityEngine.Random.seed = 7;
 		Rigidbody[] bodies = Enum.GetValues(typeof(FluidType)).Cast<FluidType>().Select(type =>
@@ -840,7 +867,7 @@ public class GameplayTests : GameTest
 
 		Material mudMaterial = new Material();
 		Mud puddle = Add<Mud>("Mud", m => m.gameObject.AddComponent<MeshRenderer>().sharedMaterial = mudMaterial);
-		Rigidbody truckBody = Body("Truck", new Vector3(10, 5, 0));
+		Rigidbody truckBody = Body("Truck", new Vector3(10, 0, 5));
 		Engine.RunFrame(0.02f);
 		puddle.SendMessage("OnTriggerEnter", truckBody.gameObject.AddComponent<BoxCollider>());
 		Engine.RunFrames(10, 0.02f);
@@ -861,7 +888,7 @@ public class GameplayTests : GameTest
 		replay.shouldRecord = false;
 		Engine.RunFrame(0.02f);
 		Assert.True(replay.isPlaying);
-		Frames(19.1f);
+		Frames(14.9f);
 		Assert.True(replay.isPlaying);
 		Frames(0.2f);
 		Assert.False(replay.isPlaying);
@@ -998,6 +1025,12 @@ public class GameplayTests : GameTest
 		Frames(1f);
 		Assert.Equal(distance, StatisticsManager.GetTruckStatistics().distanceTraveled);
 		Assert.InRange(StatisticsManager.GetTruckTimePlayed(), 61.9f, 62.1f);
+
+		truck.name = "Truck2";
+		SaveManager.LoadTruckStatistics("Truck2");
+		MainMenuButtons.Instance.isInMainMenu = false;
+		Frames(33f);
+		Assert.True(PlayerPrefs.HasKey("Truck2Statistics"));
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -405,7 +405,7 @@ namespace Objectives
 			nextGateArrow.LookAt(currentObjectiveGates[1].transform);
 			nextGateArrow.GetComponent<TweenPosition>().from = gateHit.transform.position;
 			nextGateArrow.GetComponent<TweenPosition>().to = currentObjectiveGates[nextGateID].transform.position + (Vector3.up * 5);
-			nextGateArrow.GetComponent<TweenPosition>().duration = (currentObjectiveGates[nextGateID].transform.position - currentObjectiveGates[nextGateID + 1].transform.position).magnitude / 60;
+			nextGateArrow.GetComponent<TweenPosition>().duration = (currentObjectiveGates[nextGateID - 1].transform.position - currentObjectiveGates[nextGateID].transform.position).magnitude / 60;
 			nextGateArrow.GetComponent<NextGateArrow>().StartRayCast();
 			EventDelegate.Add(nextGateArrow.GetComponent<UIPlayTween>().onFinished, () => 
 			{

@@ -18,8 +18,10 @@ public class EventDelegate
         return true;
     }
 
+    // A callback already in the list is not added again.
     public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
+        foreach (EventDelegate d in list) if (d != null && d.mCallback == callback) return d;
         EventDelegate del = new EventDelegate(callback);
         list.Add(del);
         return del;

@@ -18,19 +18,18 @@ namespace UnityEngine
             if (curve != null) curves.Add(new AnimationCurve(curve.keys));
         }
 
-        // From the earliest key to the latest over all curves.
+        // The clip starts at time zero and ends at the latest key over all curves.
         public float length
         {
             get
             {
-                float lo = float.MaxValue, hi = float.MinValue;
+                float hi = 0f;
                 foreach (AnimationCurve c in curves)
                 {
                     if (c.length == 0) continue;
-                    lo = Math.Min(lo, c[0].time);
                     hi = Math.Max(hi, c[c.length - 1].time);
                 }
-                return hi < lo ? 0f : hi - lo;
+                return hi;
             }
         }
     }
@@ -43,14 +42,17 @@ namespace UnityEngine
         public string name { get; }
         public WrapMode wrapMode { get; set; }
         public float length => clip.length;
+
+        // The playing time in the clip: set to jump there, advancing with Time.time.
+        float start;
+        public float time { get => Time.time - start; set => start = Time.time - value; }
     }
 
-    // Plays for the clip's length from Play (by Time.time) until then or Stop.
+    // Play starts the clip's state at time zero; it plays (by Time.time) until its time reaches the clip's length, or Stop.
     public class Animation : Behaviour
     {
         List<AnimationState> states = new List<AnimationState>();
         AnimationState playing;
-        float startTime;
 
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
@@ -74,12 +76,12 @@ namespace UnityEngine
             AnimationState state = clip == null ? null : states.Find(s => ReferenceEquals(s.clip, clip));
             if (state == null) return false;
             playing = state;
-            startTime = Time.time;
+            state.time = 0f;
             return true;
         }
 
         public void Stop() => playing = null;
 
-        public bool isPlaying => playing != null && Time.time - startTime < playing.length;
+        public bool isPlaying => playing != null && playing.time < playing.length;
     }
 }
