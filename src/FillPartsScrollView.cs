@@ -87,6 +87,10 @@ public class FillPartsScrollView : MonoBehaviour
 
    public void SetCategories()
    {
+      foreach (Transform t in uiGrid.transform)
+      {
+         Destroy(t.gameObject);
+      }
       foreach(Category c in categories)
       {
          GameObject newCategory = Instantiate(ListItem) as GameObject;

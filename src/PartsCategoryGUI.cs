@@ -178,21 +178,23 @@ public class PartsCategoryGUI : MonoBehaviour
     {
         NGUITools.SetActive(elements[categoryIndex].gameObject, false);
 
+        int step = direction;
         do
         {
-            if (categoryIndex + direction > elements.Count - 1)
+            if (categoryIndex + step > elements.Count - 1)
             {
                 categoryIndex = 0;
             }
-            else if (categoryIndex + direction < 0)
+            else if (categoryIndex + step < 0)
             {
                 categoryIndex = elements.Count - 1;
             }
             else
             {
-                categoryIndex += direction;
+                categoryIndex += step;
             }
-        } while (!elements[categoryIndex].inUse);
+            step = direction == 0 ? 1 : direction;
+        } while (!elements[categoryIndex].inUse && elements.Exists(e => e.inUse));
 
         if (direction != 0)
         {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Text;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 /*
@@ -347,10 +348,10 @@ public static partial class SaveManager{
 			string[] saveStrings = saveString.Split(','); 
 			
 			StatisticsManager.SetTruckStatistics( new Statistics( 
-				float.Parse( saveStrings[ 0 ] ),
-				float.Parse( saveStrings[ 1 ] ),
-				float.Parse( saveStrings[ 2 ] ),
-				float.Parse( saveStrings[ 3 ] ) )
+				float.Parse( saveStrings[ 0 ], CultureInfo.InvariantCulture ),
+				float.Parse( saveStrings[ 1 ], CultureInfo.InvariantCulture ),
+				float.Parse( saveStrings[ 2 ], CultureInfo.InvariantCulture ),
+				float.Parse( saveStrings[ 3 ], CultureInfo.InvariantCulture ) )
 			);
 		} else
 			StatisticsManager.SetTruckStatistics( new Statistics() );
@@ -364,10 +365,10 @@ public static partial class SaveManager{
 			string[] saveStrings = saveString.Split(','); 
 			
 			return new Statistics( 
-				float.Parse( saveStrings[ 0 ] ),
-				float.Parse( saveStrings[ 1 ] ),
-				float.Parse( saveStrings[ 2 ] ),
-				float.Parse( saveStrings[ 3 ] ) );
+				float.Parse( saveStrings[ 0 ], CultureInfo.InvariantCulture ),
+				float.Parse( saveStrings[ 1 ], CultureInfo.InvariantCulture ),
+				float.Parse( saveStrings[ 2 ], CultureInfo.InvariantCulture ),
+				float.Parse( saveStrings[ 3 ], CultureInfo.InvariantCulture ) );
 			
 		} else
 			return new Statistics();
@@ -382,10 +383,10 @@ public static partial class SaveManager{
 			string[] saveStrings = saveString.Split(','); 
 			
 			StatisticsManager.SetOverallStatistics( new Statistics( 
-				float.Parse( saveStrings[ 0 ] ),
-				float.Parse( saveStrings[ 1 ] ),
-				float.Parse( saveStrings[ 2 ] ),
-				float.Parse( saveStrings[ 3 ] ) )
+				float.Parse( saveStrings[ 0 ], CultureInfo.InvariantCulture ),
+				float.Parse( saveStrings[ 1 ], CultureInfo.InvariantCulture ),
+				float.Parse( saveStrings[ 2 ], CultureInfo.InvariantCulture ),
+				float.Parse( saveStrings[ 3 ], CultureInfo.InvariantCulture ) )
 			);
 		} else
 			StatisticsManager.SetOverallStatistics( new Statistics() );
@@ -488,7 +489,7 @@ public static partial class SaveManager{
 				t.gameObject.SetActive( false );
 				
 				for( int n = 0; n < currentParts.Length; n++){
-					if( t.name.Substring( 0, 5 ).Contains( currentParts[ n ] ) ){
+					if( Regex.Match( t.name.Substring( 0, 5 ), @"\d+" ).Value == currentParts[ n ] ){
 						t.gameObject.SetActive( true );
 					}
 				}
@@ -674,10 +675,10 @@ public static partial class SaveManager{
 			//Set the truck suspension tuning
 			string[] tuningStrings = tuningString.Split( ',' );
 			
-			currentTuning.frontSuspSpringAmount = float.Parse( tuningStrings[0] );
-			currentTuning.rearSuspSpringAmount = float.Parse( tuningStrings[1] );
-			currentTuning.frontSuspDampAmount = float.Parse( tuningStrings[2] );
-			currentTuning.rearSuspDampAmount = float.Parse( tuningStrings[3] );
+			currentTuning.frontSuspSpringAmount = float.Parse( tuningStrings[0], CultureInfo.InvariantCulture );
+			currentTuning.rearSuspSpringAmount = float.Parse( tuningStrings[1], CultureInfo.InvariantCulture );
+			currentTuning.frontSuspDampAmount = float.Parse( tuningStrings[2], CultureInfo.InvariantCulture );
+			currentTuning.rearSuspDampAmount = float.Parse( tuningStrings[3], CultureInfo.InvariantCulture );
 		}
 		else
 		{

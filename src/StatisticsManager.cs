@@ -174,7 +174,7 @@ public class Statistics
 
     public string GetString()
     {
-        string statisticsString = string.Format("{0},{1},{2},{3}", distanceTraveled, timePlayed, moneySpent, moneyEarned);
+        string statisticsString = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}", distanceTraveled, timePlayed, moneySpent, moneyEarned);
         return statisticsString;
     }
 }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using CompleteCar;
 using EnumSpace;
 using Managers;
@@ -414,10 +415,10 @@ public class TruckMainMaster : MonoBehaviour
 
 	public string GetSuspensionTuning(bool shouldReturnString)
 	{
-		string options = frontSuspSpringAmount + ","
-			+ rearSuspSpringAmount + ","
-			+ frontSuspDampAmount + ","
-			+ rearSuspDampAmount;
+		string options = frontSuspSpringAmount.ToString(CultureInfo.InvariantCulture) + ","
+			+ rearSuspSpringAmount.ToString(CultureInfo.InvariantCulture) + ","
+			+ frontSuspDampAmount.ToString(CultureInfo.InvariantCulture) + ","
+			+ rearSuspDampAmount.ToString(CultureInfo.InvariantCulture);
 
 		return options;
 	}
@@ -1105,9 +1106,12 @@ public class TruckMainMaster : MonoBehaviour
 
 		foreach (var wheel in TruckMainSlave.Instance.wheels)
 		{
-			if (wheel.tireBone != null || wheel.wheelBone != null)
+			if (wheel.wheelBone != null)
 			{
 				wheel.wheelBone.transform.localScale = new Vector3(TruckMainSlave.Instance.wheelOptions.widths[tireWidthIndex] / tireWdithMultiplier, wheel.wheelBone.transform.localScale.y, wheel.wheelBone.transform.localScale.z);
+			}
+			if (wheel.tireBone != null)
+			{
 				wheel.tireBone.transform.localScale = new Vector3(TruckMainSlave.Instance.wheelOptions.widths[tireWidthIndex] / tireWdithMultiplier, wheel.tireBone.transform.localScale.y, wheel.tireBone.transform.localScale.z);
 			}
 			wheel.wheel.width = TruckMainSlave.Instance.wheelOptions.widths[tireWidthIndex] * InchesToUnits;

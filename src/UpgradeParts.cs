@@ -150,7 +150,7 @@ public class UpgradeParts : MonoBehaviour
 	/// </summary>
 	public void SelectPart()
 	{
-		Truck truck = trucks[0];
+		Truck truck = trucks[popupLists.IndexOf((UIPopupListAdvanced)UIPopupList.current) / 13];
 	
 		List<Truck.Part> partsList = new List<Truck.Part>();
 			
@@ -215,7 +215,7 @@ public class UpgradeParts : MonoBehaviour
 					bool isExcluded = false;
 					for(int j = 0 ; j < activePartCount ; j ++)
 					{
-						for(int k = 0 ; k < part.excludeList.Length ; k++)
+						for(int k = 0 ; part.excludeList != null && k < part.excludeList.Length ; k++)
 						{
 							if(truck.activePartsList[j] == part.excludeList[k])
 							{
@@ -227,6 +227,11 @@ public class UpgradeParts : MonoBehaviour
 					}
 					if(!isExcluded)
 					{
+							for(int j = 0 ; j < partsList.Count ; j++)
+							{
+								partsList[j].partGameObject.SetActive(false);
+								truck.activePartsList.Remove(partsList[j].globalPartID);
+							}
 							part.partGameObject.SetActive(true);
 							truck.activePartsList.Add(part.globalPartID);					
 					}
@@ -343,9 +348,8 @@ public class UpgradeParts : MonoBehaviour
 		{		
 			upgradeParts.AddRange(upgradePartsParent.GetComponentsInChildren<MeshRenderer>());
 			
-			// Placeholders sit at index 0 of each list with ids -1 to -12, lining up with
-			// drop-down item 0. Exhausts get no placeholder, so an exhaust drop-down appears only
-			// when a truck has at least two real exhaust parts.
+			// Placeholders sit at index 0 of each list with ids -1 to -13, lining up with
+			// drop-down item 0.
 			beds.Add(new Part(-1,"None",PartType.Bed));
 			cages.Add(new Part(-2,"None",PartType.Cage));
 			bumpers.Add(new Part(-3,"None",PartType.Bumper));
@@ -358,6 +362,7 @@ public class UpgradeParts : MonoBehaviour
 			racks.Add(new Part(-10,"None",PartType.Rack));
 			gates.Add(new Part(-11,"None",PartType.Gate));
 			shells.Add(new Part(-12,"None",PartType.Shell));
+			exhausts.Add(new Part(-13,"None",PartType.Exhaust));
 
 			allParts.Add(beds[0].globalPartID,beds[0]);
 			allParts.Add(cages[0].globalPartID,cages[0]);
@@ -371,6 +376,7 @@ public class UpgradeParts : MonoBehaviour
 			allParts.Add(racks[0].globalPartID,racks[0]);
 			allParts.Add(gates[0].globalPartID,gates[0]);
 			allParts.Add(shells[0].globalPartID,shells[0]);
+			allParts.Add(exhausts[0].globalPartID,exhausts[0]);
 					
 			foreach(MeshRenderer meshRenderer in upgradeParts)
 			{
@@ -531,6 +537,7 @@ public class UpgradeParts : MonoBehaviour
 				this.partName = partName;
 				this.partGameObject = partGameObject;				
 				this.requireList = requireList;
+				this.requireEitherList = requireEitherList;
 				this.excludeList = excludeList;			
 			}
 		}

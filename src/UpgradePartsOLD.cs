@@ -91,6 +91,7 @@ public class UpgradePartsOLD : MonoBehaviour {
 			racks.Add(new Part(-10, "None", PartType.Rack));
 			gates.Add(new Part(-11, "None", PartType.Gate));
 			shells.Add(new Part(-12, "None", PartType.Shell));
+			exhausts.Add(new Part(-13, "None", PartType.Exhaust));
 
 			// Add to the list of all parts.
 			allParts.Add(beds[0].globalPartID, beds[0]);
@@ -105,6 +106,7 @@ public class UpgradePartsOLD : MonoBehaviour {
 			allParts.Add(racks[0].globalPartID, racks[0]);
 			allParts.Add(gates[0].globalPartID, gates[0]);
 			allParts.Add(shells[0].globalPartID, shells[0]);
+			allParts.Add(exhausts[0].globalPartID, exhausts[0]);
 			
 			// Name format: <GlobalID>_<PartType>_<PartNum>_<Name>
 			foreach (var part in upgradeParts) {
@@ -125,7 +127,7 @@ public class UpgradePartsOLD : MonoBehaviour {
 						}
 					}
 					int[] requireList = new int[0];
-					if (objName.Length > 1) {
+					if (part.name.Contains("&")) {
 						string[] requireStr = objName[1].Split(new char[]{','});
 						requireList = new int[requireStr.Length];
 						for (int i = 0; i < requireStr.Length; i++) {
@@ -134,8 +136,8 @@ public class UpgradePartsOLD : MonoBehaviour {
 					}
 					
 					int[] excludeList = new int[0];
-					if (objName.Length > 2) {
-						string[] excludeStr = objName[2].Split(new char[]{','});
+					if (part.name.Contains("!")) {
+						string[] excludeStr = objName[objName.Length - 1].Split(new char[]{','});
 						excludeList = new int[excludeStr.Length];
 						for (int i = 0; i < excludeStr.Length; i++) {
 							excludeList[i] = int.Parse(excludeStr[i]);
@@ -288,7 +290,7 @@ public class UpgradePartsOLD : MonoBehaviour {
 	}
 	
 	public void SelectPart() {
-		Truck truck = trucks[0];
+		Truck truck = trucks[popupLists.IndexOf((UIPopupListAdvanced)UIPopupList.current) / 13];
 		
 		List<Truck.Part> parts = new List<Truck.Part>();
 		switch(UIPopupList.current.name) {

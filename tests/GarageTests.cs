@@ -1,6 +1,7 @@
 // The garage jobs G1–G9, each started as the game starts them (the garage's own start, taps, slider
 // changes), and the rules they rest on: unlock strings, cart totals, tire/rim consistency, bad saves.
 using System;
+using System.Globalization;
 using System.Linq;
 using Managers;
 using UnityEngine;
@@ -137,6 +138,8 @@ public class GarageTests : GameTest
 	{
 		GarageScene g = Open();
 		TireSizeGUI t = g.tireGUI;
+		g.slave.wheels[0].wheelBone = null; // a wheel with a tire bone only, and one with a wheel bone only
+		g.slave.wheels[1].tireBone = null;
 		Tap(t.widthUp);
 		Assert.All(g.wheels, w => Assert.Equal(13.5f * Inch, w.width, 5));
 		Assert.Equal(13.5f * Inch, UnityEngine.Object.FindObjectOfType<Skidmarks>().MARK_WIDTH, 5);
@@ -209,6 +212,19 @@ public class GarageTests : GameTest
 		Assert.Equal(1500, PurchaseManager.shoppingCart.partsCost);
 		Assert.Equal("- 1,500", g.cart.totalCost.text);
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void PartCategoriesOpenOnOneTheLoadedTruckHas()
+	{
+		GarageScene g = Open();
+		Tap(g.partsCategory.catLeft);
+		Func<bool> init = () => { var t = new System.Threading.Thread(g.partsCategory.Init) { IsBackground = true }; t.Start(); return t.Join(5000); };
+		g.master.categories.Remove("Body"); // a truck without the category last shown
+		Assert.True(init());
+		Assert.Equal("Hood", g.partsCategory.menuCameraElement.cameraName);
+		g.master.categories.Clear(); // a truck without part categories
+		Assert.True(init());
 	}
 
 	[Fact]
@@ -351,6 +367,47 @@ public class GarageTests : GameTest
 	}
 
 	[Fact]
+	public void SavesReadBackOnADeviceWithADecimalComma()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		(comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+		CultureInfo.CurrentCulture = comma;
+		try
+		{
+			GarageScene g = Open();
+			Tap(g.paintButtons[0]);
+			g.colorPicker.ChangeColor(new Vector2(0, 150));
+			Color paint = g.colorPicker.color;
+			g.suspensionGUI.rearSpring.value = 0.3f;
+			g.suspensionGUI.rearSpring.SendMessage("OnDragEnd");
+			MoneyManager.AddMoney(1000);
+			float played = StatisticsManager.GetTruckTimePlayed();
+			Tap(g.cart.checkoutButton);
+			Restart();
+			Assert.Equal(played, SaveManager.GetTruckStatistics("XJay").timePlayed);
+			g = Open();
+			Assert.Equal(paint, g.bodyMat.GetProceduralColor("Color_1"));
+			Assert.Equal(0.3f, g.suspensionGUI.rearSpring.value);
+			Assert.Empty(Engine.Exceptions);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
+	public void SavedPartsMatchWholePartNumbers()
+	{
+		var g = new GarageScene();
+		new GameObject("1_Tow_Hook").transform.parent = g.bodyParts.transform;
+		PlayerPrefs.SetString("XJayCurrentParts", new SimplerAES().Encrypt("1,26"));
+		g.Run();
+		Assert.Equal("26,1_", ActiveParts(g));
+	}
+
+	[Fact]
 	public void G9_PartToolsListSaveAndRestoreTheShownParts()
 	{
 		GarageScene g = Open();
@@ -367,7 +424,7 @@ public class GarageTests : GameTest
 		old.popupLists.First(l => l != null && l.name == "Cage").value = "Roll";
 		Assert.Equal("27,28", ActiveParts(g));
 		Tap(old.button);
-		Assert.Equal("-12,-11,-10,-9,-7,-6,-5,-4,-3,-1,27,28", PlayerPrefs.GetString("XJaySetup"));
+		Assert.Equal("-13,-12,-11,-10,-9,-7,-6,-5,-4,-3,-1,27,28", PlayerPrefs.GetString("XJaySetup"));
 
 		foreach (Transform t in g.bodyParts.transform) t.gameObject.SetActive(true); // the setup scene shows every part
 		UpgradeParts parts = NewUpgradeParts(prefab);
@@ -385,7 +442,9 @@ public class GarageTests : GameTest
 		Assert.Equal("12,27,28", ActiveParts(g));
 		Assert.DoesNotContain(truck.bumpers[1].globalPartID, truck.activePartsList);
 		Tap(parts.button);
-		Assert.Equal("-12,-11,-10,-9,-8,-7,-6,-5,-4,-3,-2,-1,12,27,28", PlayerPrefs.GetString("XJaySetup"));
+		Assert.Equal("-13,-12,-11,-10,-9,-8,-7,-5,-4,-3,-2,-1,12,27,28", PlayerPrefs.GetString("XJaySetup"));
+		hood.value = "Stock";
+		Assert.Equal("27,28", ActiveParts(g));
 
 		FillPartsScrollView view = AddTool<FillPartsScrollView>("PartsView", f =>
 		{
@@ -395,7 +454,33 @@ public class GarageTests : GameTest
 		Assert.Equal(new[] { "Hood", "FrontBumper", "RearBumper", "FrontFender", "RearFender", "Mirror", "Slider", "Bed", "Body" },
 			view.uiGrid.transform.Cast<Transform>().Select(t => t.GetComponent<UILabel>().text));
 		Assert.Equal(new[] { Part(g, "27"), Part(g, "28") }, view.categories[8].groups[1].parts);
+		Reopen(view);
+		Engine.RunFrame(0.02f);
+		Assert.Equal(9, view.uiGrid.transform.Cast<Transform>().Count());
 		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void PartListsActOnTheTruckTheyBelongTo()
+	{
+		GarageScene g = Open();
+		GameObject second = UnityEngine.Object.Instantiate(g.truck);
+		second.name = "XJay";
+		Transform secondParts = second.GetComponent<TruckMainSlave>().bodyParts.transform;
+		Action showAll = () => { foreach (Transform t in g.bodyParts.transform.Cast<Transform>().Concat(secondParts.Cast<Transform>())) t.gameObject.SetActive(true); };
+		GameObject prefab = ListPrefab();
+		showAll(); // the setup scene shows every part
+		UpgradePartsOLD old = NewUpgradePartsOLD(prefab);
+		Engine.RunFrame(0.02f);
+		old.popupLists[13 + 5].value = "Vented"; // the second truck's hood
+		Assert.True(secondParts.Find("12_Hood_2_Vented").gameObject.activeSelf);
+		Assert.Equal("", ActiveParts(g));
+		showAll();
+		UpgradeParts parts = NewUpgradeParts(prefab);
+		Engine.RunFrames(30, 0.02f);
+		parts.popupLists[13 + 6].value = "Bar"; // the second truck's light
+		Assert.True(secondParts.Find("28_Light_1_Bar").gameObject.activeSelf);
+		Assert.Equal("", ActiveParts(g));
 	}
 
 	[Fact]

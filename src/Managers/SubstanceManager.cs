@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 namespace Managers
 {
@@ -24,13 +25,13 @@ namespace Managers
 
         public static string ConvertColorToString(Color color)
         {
-            return string.Format("{0},{1},{2}", color.r, color.g, color.b);
+            return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", color.r, color.g, color.b);
         }
 
         public static Color ConvertStringToColor(string colorString)
         {
             string[] split = colorString.Split(',');
-            Color color = new Color(float.Parse(split[0]), float.Parse(split[1]), float.Parse(split[2]));
+            Color color = new Color(float.Parse(split[0], CultureInfo.InvariantCulture), float.Parse(split[1], CultureInfo.InvariantCulture), float.Parse(split[2], CultureInfo.InvariantCulture));
 
             return color;
         }
