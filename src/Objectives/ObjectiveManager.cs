@@ -409,7 +409,7 @@ namespace Objectives
 			nextGateArrow.GetComponent<NextGateArrow>().StartRayCast();
 			EventDelegate.Add(nextGateArrow.GetComponent<UIPlayTween>().onFinished, () => 
 			{
-				nextGateArrow.LookAt(currentObjectiveGates[2].transform);
+				nextGateArrow.LookAt(currentObjectiveGates[2 % currentObjectiveGates.Count].transform);
 				nextGateArrow.GetComponent<UIPlayTween>().onFinished = new List<EventDelegate>();
 				nextGateArrow.GetComponent<NextGateArrow>().StopRayCast();
 			});
