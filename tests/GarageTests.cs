@@ -1,4 +1,4 @@
-// The garage jobs G1–G9, each started as the game starts them (the garage's own start, taps, slider
+// The garage jobs, each started as the game starts them (the garage's own start, taps, slider
 // changes), and the rules they rest on: unlock strings, cart totals, tire/rim consistency, bad saves.
 using System;
 using System.Globalization;
@@ -79,7 +79,7 @@ public class GarageTests : GameTest
 	}
 
 	[Fact]
-	public void G1_LoadingTheTruckAppliesDataDefaultsAndCreatesUnlocks()
+	public void LoadingTheTruckAppliesDataDefaultsAndCreatesUnlocks()
 	{
 		GarageScene g = Open();
 		Assert.Empty(Engine.Exceptions);
@@ -108,7 +108,7 @@ public class GarageTests : GameTest
 	}
 
 	[Fact]
-	public void G2_PowertrainButtonsChangeTheDrivetrainAndTheCart()
+	public void PowertrainButtonsChangeTheDrivetrainAndTheCart()
 	{
 		GarageScene g = Open();
 		PowertrainSelectorGUI p = g.powertrainGUI;
@@ -134,7 +134,7 @@ public class GarageTests : GameTest
 	}
 
 	[Fact]
-	public void G3_TireAndRimButtonsChangeWheelsMaterialAndCart()
+	public void TireAndRimButtonsChangeWheelsMaterialAndCart()
 	{
 		GarageScene g = Open();
 		TireSizeGUI t = g.tireGUI;
@@ -160,7 +160,7 @@ public class GarageTests : GameTest
 	}
 
 	[Fact]
-	public void G4_SuspensionButtonsAndSlidersMoveJointsAndWheels()
+	public void SuspensionButtonsAndSlidersMoveJointsAndWheels()
 	{
 		GarageScene g = Open();
 		SuspensionSelectionGUI s = g.suspensionGUI;
@@ -194,7 +194,7 @@ public class GarageTests : GameTest
 	}
 
 	[Fact]
-	public void G5_PartArrowsShowTheGroupAndPriceItFromThePriceList()
+	public void PartArrowsShowTheGroupAndPriceItFromThePriceList()
 	{
 		GarageScene g = Open();
 		PartsCategoryGUI p = g.partsCategory;
@@ -228,7 +228,7 @@ public class GarageTests : GameTest
 	}
 
 	[Fact]
-	public void G6_APickedColourPaintsTheChosenPartCappedOnItsButton()
+	public void APickedColourPaintsTheChosenPartCappedOnItsButton()
 	{
 		GarageScene g = Open();
 		ColorPaintButtons body = g.paintButtons[0], ring = g.paintButtons[4];
@@ -259,7 +259,7 @@ public class GarageTests : GameTest
 	}
 
 	[Fact]
-	public void G7_CartAddsReplacesCancelsAndChecksOut()
+	public void CartAddsReplacesCancelsAndChecksOut()
 	{
 		GarageScene g = Open();
 		ShoppingCartGUI c = g.cart;
@@ -325,7 +325,7 @@ public class GarageTests : GameTest
 	}
 
 	[Fact]
-	public void G8_EverySaveSurvivesARestart()
+	public void EverySaveSurvivesARestart()
 	{
 		GarageScene g = Open();
 		Tap(g.powertrainGUI.powerUp);
@@ -408,7 +408,7 @@ public class GarageTests : GameTest
 	}
 
 	[Fact]
-	public void G9_PartToolsListSaveAndRestoreTheShownParts()
+	public void PartToolsListSaveAndRestoreTheShownParts()
 	{
 		GarageScene g = Open();
 		Tap(g.partsCategory.catLeft);

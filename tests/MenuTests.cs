@@ -1,4 +1,4 @@
-// Menus, settings, home screen, store and splash (issue 6, jobs M1-M14), each started as the game starts it.
+// Menus, settings, home screen, store and splash, each started as the game starts it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -202,7 +202,7 @@ public class MenuTests : GameTest, IDisposable
 		Assert.True(Mathf.Abs(expected.r - actual.r) + Mathf.Abs(expected.g - actual.g) + Mathf.Abs(expected.b - actual.b) < 0.01f, "expected " + expected + ", got " + actual);
 	}
 
-	// ---- M1 main menu ----
+	// ---- main menu ----
 
 	static MainMenuItem MenuItem(string name, Color color, int width)
 	{
@@ -262,7 +262,7 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- M2 menu cameras ----
+	// ---- menu cameras ----
 
 	[Fact]
 	public void MenuCameraPressBlendsTheRigToTheNamedView()
@@ -338,7 +338,7 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- M3 camera tool ----
+	// ---- camera tool ----
 
 	[Fact]
 	public void CameraToolKeysTurnTheRigAndTheSaveDialogStoresANamedView()
@@ -392,7 +392,7 @@ public class MenuTests : GameTest, IDisposable
 		}
 	}
 
-	// ---- M4 graphics settings ----
+	// ---- graphics settings ----
 
 	static CellBaker Cell(string name)
 	{
@@ -474,7 +474,7 @@ public class MenuTests : GameTest, IDisposable
 		return settings;
 	}
 
-	// ---- M5 sound ----
+	// ---- sound ----
 
 	[Fact]
 	public void SoundSlidersSaveTheVolumesThatTheMenuAndGameplaySoundsPlayAt()
@@ -532,7 +532,7 @@ public class MenuTests : GameTest, IDisposable
 		}
 	}
 
-	// ---- M6 camera toggles ----
+	// ---- camera toggles ----
 
 	static CameraSettingsGUI CameraToggles(int count = 3)
 	{
@@ -608,7 +608,7 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- M7 settings tabs ----
+	// ---- settings tabs ----
 
 	static SettingsButton Tab(string name, bool starting)
 	{
@@ -639,7 +639,7 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Equal(Color.red, tabs[0].button.defaultColor);
 	}
 
-	// ---- M8 control settings ----
+	// ---- control settings ----
 
 	[Fact]
 	public void ControlSelectionsSetTheDrivetrainAndSaveControlSettings()
@@ -675,7 +675,7 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- M9 statistics ----
+	// ---- statistics ----
 
 	static void StatsRow(string name, Transform panel)
 	{
@@ -717,7 +717,7 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- M10 home screen ----
+	// ---- home screen ----
 
 	[Fact]
 	public void HomeNewsComesFromThePatchAndLinksOpenTheirUrls()
@@ -814,7 +814,7 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- M11 remote update ----
+	// ---- remote update ----
 
 	[Fact]
 	public void UpdatePatchReplacesTheInspectorValuesAndRepricesThePowertrain()
@@ -873,7 +873,7 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- M12 store ----
+	// ---- store ----
 
 	static IAPButton Iap(string name, IAPButton.IAPType type, Transform parent)
 	{
@@ -1005,7 +1005,7 @@ public class MenuTests : GameTest, IDisposable
 		}
 	}
 
-	// ---- M13 small UI ----
+	// ---- small UI ----
 
 	[Fact]
 	public void SmallWidgetsDoTheirOneThing()
@@ -1081,7 +1081,7 @@ public class MenuTests : GameTest, IDisposable
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// ---- M14 splash ----
+	// ---- splash ----
 
 	static SplashLogos Logo(string name, bool active)
 	{
