@@ -67,11 +67,11 @@ public class DeformChildren : MonoBehaviour
 							sleep = false;
 							Vector3[] vertices = child.mesh.vertices;
 							
-							Matrix4x4 localToWorldMatrix1 = child.go.transform.worldToLocalMatrix;
+							Matrix4x4 worldToLocalMatrix = child.go.transform.worldToLocalMatrix;
 							for(int i = 0; i < vertices.Length; ++i)
 							{
-								Vector3 localContactPoint = localToWorldMatrix1.MultiplyPoint(contactPoints[contactIndex].point);
-								Vector3 localRelativeVelocity = localToWorldMatrix1.MultiplyVector(collision.relativeVelocity * UsedMass(collision));
+								Vector3 localContactPoint = worldToLocalMatrix.MultiplyPoint(contactPoints[contactIndex].point);
+								Vector3 localRelativeVelocity = worldToLocalMatrix.MultiplyVector(collision.relativeVelocity * UsedMass(collision));
 								
 								if((localContactPoint - vertices[i]).sqrMagnitude < deformRadiusSqr)
 								{
