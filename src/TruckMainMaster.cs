@@ -180,7 +180,7 @@ public class TruckMainMaster : MonoBehaviour
 		int sum = 0;
 		float sizeSplit = (TruckMainSlave.Instance.powertrainOptions.powerEnd - TruckMainSlave.Instance.powertrainOptions.powerStart) / 30f;
 
-		if ((isFromSave))
+		if (isFromSave)
 		{
 			if (increment == 1)
 			{
@@ -217,7 +217,7 @@ public class TruckMainMaster : MonoBehaviour
 		int sum = 0;
 		float sizeSplit = (TruckMainSlave.Instance.powertrainOptions.tractionEnd - TruckMainSlave.Instance.powertrainOptions.tractionStart) / 30f;
 
-		if ((isFromSave))
+		if (isFromSave)
 		{
 			if (increment == 1)
 			{
