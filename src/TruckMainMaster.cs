@@ -101,7 +101,7 @@ public class TruckMainMaster : MonoBehaviour
 		SaveManager.LoadColors();
 		SaveManager.LoadParts();
 		LevelManager.Instance.settings = SaveManager.LoadSettings();
-		var setting = SaveManager.LoadControlSettings();
+		SaveManager.LoadControlSettings();
 		SaveManager.LoadTruckStatistics(currentTruckName);
 		SaveManager.LoadOverallStatistics();
 
@@ -128,8 +128,6 @@ public class TruckMainMaster : MonoBehaviour
 	}
 	void Awake()
 	{
-		Color c = Color.blue;
-		string colorString = c.ToString();
 	}
 
 	// Use this for initialization
