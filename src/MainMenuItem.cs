@@ -52,9 +52,9 @@ public class MainMenuItem : MonoBehaviour
 					groupControl.Show (0);
 				}
 				
-				UIOnScreenControls groupControl2 = gameObject.GetComponent<UIOnScreenControls> ();
-				if (groupControl2 != null) {
-					groupControl2.Show ();
+				UIOnScreenControls onScreenControls = gameObject.GetComponent<UIOnScreenControls> ();
+				if (onScreenControls != null) {
+					onScreenControls.Show ();
 				}
 			}
 		}
@@ -85,9 +85,9 @@ public class MainMenuItem : MonoBehaviour
 				groupControl.Show (0);
 			}
 			
-			UIOnScreenControls groupControl2 = gameObject.GetComponent<UIOnScreenControls> ();
-			if (groupControl2 != null) {
-				groupControl2.Show ();
+			UIOnScreenControls onScreenControls = gameObject.GetComponent<UIOnScreenControls> ();
+			if (onScreenControls != null) {
+				onScreenControls.Show ();
 			}
 		}
 	}
