@@ -82,10 +82,8 @@ public class UpdateManager : MonoBehaviour
         callback(returnedText);
     }
 
-    private void ParseJson(string firstDataString)
+    private void ParseJson(string dataString)
     {
-        var dataString = firstDataString;
-
         Debug.Log(dataString);
         if (!string.IsNullOrEmpty(dataString))
         {
