@@ -14,9 +14,9 @@ public class FluidDragObject : MonoBehaviour
 	
 	void OnTriggerEnter(Collider col)
 	{
-		FluidDragForce temp = col.gameObject.AddComponent<FluidDragForce>();
-		temp.SetFluidType(fluidType);
-		temp.fluidObject = this;
+		FluidDragForce dragForce = col.gameObject.AddComponent<FluidDragForce>();
+		dragForce.SetFluidType(fluidType);
+		dragForce.fluidObject = this;
 	}
 	
 	void OnTriggerExit(Collider col)
