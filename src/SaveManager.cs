@@ -466,16 +466,16 @@ public static partial class SaveManager{
 			}
 		
 		SimplerAES aes = new SimplerAES();
-		PlayerPrefs.SetString( ((TruckMainSlave.Instance as UnityEngine.Object).name + "CurrentParts"), aes.Encrypt( parts.ToString() ) );
+		PlayerPrefs.SetString( TruckMainSlave.Instance.name + "CurrentParts", aes.Encrypt( parts.ToString() ) );
 	}
 	
 	public static void LoadParts()
 	{
 		//Check to see if any saves exist
-		if( PlayerPrefs.HasKey( (TruckMainSlave.Instance as UnityEngine.Object).name + "CurrentParts" ) )
+		if( PlayerPrefs.HasKey( TruckMainSlave.Instance.name + "CurrentParts" ) )
 		{
 			//Get the current body options
-			string partString = PlayerPrefs.GetString( (TruckMainSlave.Instance as UnityEngine.Object).name + "CurrentParts" );
+			string partString = PlayerPrefs.GetString( TruckMainSlave.Instance.name + "CurrentParts" );
 			
 			//Decrypt
 			SimplerAES aes = new SimplerAES();
