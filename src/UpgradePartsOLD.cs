@@ -225,9 +225,9 @@ public class UpgradePartsOLD : MonoBehaviour {
 			string[] seperate = inString.Split(new char[]{','});
 			
 			for (int i = 0; i < seperate.Length; i++) {
-				int num = int.Parse(seperate[i]);
-				Debug.Log(allParts[num].partGameObject.name);
-				allParts[num].partGameObject.SetActive(true);
+				int partID = int.Parse(seperate[i]);
+				Debug.Log(allParts[partID].partGameObject.name);
+				allParts[partID].partGameObject.SetActive(true);
 			}
 		}
 		#endregion
@@ -335,11 +335,11 @@ public class UpgradePartsOLD : MonoBehaviour {
 			break;
 		}
 		
-		int num = UIPopupList.current.items.IndexOf(UIPopupList.current.value);
+		int selectedIndex = UIPopupList.current.items.IndexOf(UIPopupList.current.value);
 		
-		if(num >= 0) {
+		if(selectedIndex >= 0) {
 			for (int i = 0; i < parts.Count; i++) {
-				if(num == i) {
+				if(selectedIndex == i) {
 					parts[i].partGameObject.SetActive(true);
 				} else {
 					parts[i].partGameObject.SetActive(false);
