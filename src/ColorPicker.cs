@@ -91,35 +91,35 @@ public class ColorPicker : MonoBehaviour
         Color thisColor = newColor;
         if (!isRainbow)
         {
-            float s = 1f;
-            float v = 1f;
-            float v2 = 1f;
+            float alpha = 1f;
+            float uiSat = 1f;
+            float val = 1f;
             float uiVal = hsvMax.v;
             // In plain mode a colour darker than v 1 becomes an opaque grey of its brightness, and
             // a full-brightness one becomes white with alpha equal to its saturation. E.g. v 0.6
             // gives (0.6,0.6,0.6,1), and s 0.4, v 1 gives white at alpha 0.4.
             if (hsv.v < hsvMax.v)
             {
-                s = 1f;
-                v2 = hsv.v;
+                alpha = 1f;
+                val = hsv.v;
             }
             else
             {
-                s = hsv.s;
-                v2 = hsvMax.v;
+                alpha = hsv.s;
+                val = hsvMax.v;
             }
 
             // Greys tint the strip mid grey (s 0, v 0.5). Any other colour tints it with its own
             // hue at full saturation and value.
             if (hsv.s == 0)
             {
-                v = 0;
+                uiSat = 0;
                 uiVal = 0.5f;
             }
 
 
-            thisColor = new ColorHSV(0, 0, v2, s).ToColor();
-            uiTexture.color = new ColorHSV(hsv.h, v, uiVal).ToColor();
+            thisColor = new ColorHSV(0, 0, val, alpha).ToColor();
+            uiTexture.color = new ColorHSV(hsv.h, uiSat, uiVal).ToColor();
             currentColor.color = (newColor);
         }
         else
