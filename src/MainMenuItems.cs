@@ -71,9 +71,9 @@ public class MainMenuItems : MonoBehaviour
 				if (groupControl != null) {
 					groupControl.HideAll ();
 				}
-				UIOnScreenControls groupControl2 = item.GetComponent<UIOnScreenControls> ();
-				if (groupControl2 != null) {
-					groupControl2.HideAll ();
+				UIOnScreenControls onScreenControls = item.GetComponent<UIOnScreenControls> ();
+				if (onScreenControls != null) {
+					onScreenControls.HideAll ();
 				}
 			}
 		}
@@ -89,9 +89,9 @@ public class MainMenuItems : MonoBehaviour
 				if (groupControl != null) {
 					groupControl.HideAll ();
 				}
-				UIOnScreenControls groupControl2 = item.GetComponent<UIOnScreenControls> ();
-				if (groupControl2 != null) {
-					groupControl2.HideAll ();
+				UIOnScreenControls onScreenControls = item.GetComponent<UIOnScreenControls> ();
+				if (onScreenControls != null) {
+					onScreenControls.HideAll ();
 				}
 			}
 		}
