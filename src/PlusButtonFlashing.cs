@@ -14,8 +14,8 @@ public class PlusButtonFlashing : MonoBehaviour
 
     void Update()
     {
-        var newPed = Mathf.PingPong(Time.time * colorChangeSpeed, 0.25f) + 0.75f;
-        uiSprite.color = new Color(newPed, newPed, newPed, colorOpacity);
+        var brightness = Mathf.PingPong(Time.time * colorChangeSpeed, 0.25f) + 0.75f;
+        uiSprite.color = new Color(brightness, brightness, brightness, colorOpacity);
         
     }
 }
