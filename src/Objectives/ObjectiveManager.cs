@@ -186,7 +186,6 @@ namespace Objectives
 		
 		public static void OnCollectable(Collectable collectable)
 		{
-			int currentCollectableIndex = Collectables.IndexOf(collectable);
 			GetRandomCollectableIndex(collectable);
 			
 			OnScreenMessageManager.Instance.Collectable(UpdateManager.Instance.rlPatch.levelValues[LevelManager.Instance.currentLevelIndex].collectableMoneyValue);
