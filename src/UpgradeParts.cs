@@ -492,17 +492,17 @@ public class UpgradeParts : MonoBehaviour
 		public void LoadSetup(List<UIPopupListAdvanced> list)
 		{
 			
-			string id = PlayerPrefs.GetString(truckParent.name + "Setup");
+			string setup = PlayerPrefs.GetString(truckParent.name + "Setup");
 			
-			string[] idArray = id.Split(',');		
+			string[] idArray = setup.Split(',');		
 			
 			for(int i = 0; i < idArray.Length; i++)
 			{
 				try
 				{		
-					int x = int.Parse(idArray[i]);
-					allParts[x].partGameObject.SetActive(true);
-					activePartsList.Add(x);
+					int id = int.Parse(idArray[i]);
+					allParts[id].partGameObject.SetActive(true);
+					activePartsList.Add(id);
 				}
 				catch
 				{
