@@ -237,14 +237,14 @@ public class MenuCameraTool : MonoBehaviour
         // Horizontal direction from camera to target with y flattened. Normalizing gives length 1,
         // or 0 only when both share x and z; then the else branch puts the target at the camera
         // position.
-        Vector3 vector = (target.position - new Vector3(cam.position.x, target.position.y, cam.position.z)).normalized;
-        if (vector.magnitude >= 0.5f)
+        Vector3 direction = (target.position - new Vector3(cam.position.x, target.position.y, cam.position.z)).normalized;
+        if (direction.magnitude >= 0.5f)
         {
-            target.position += vector * zoomSpeed * -Input.GetAxis("Vertical");
+            target.position += direction * zoomSpeed * -Input.GetAxis("Vertical");
         }
         else
         {
-            target.position = cam.position + vector * 1.0f;
+            target.position = cam.position + direction * 1.0f;
         }
 
         Vector3 right = cam.right;
