@@ -33,7 +33,7 @@ public class MenuCameraTool : MonoBehaviour
         /// </summary>
         public MenuViewJson Convert()
         {
-            MenuViewJson json = new MenuViewJson
+            return new MenuViewJson
             {
                 HorizontalRotation = HorizontalRotation.MyToString(),
                 VerticalRotation = VerticalRotation.MyToString(),
@@ -41,8 +41,6 @@ public class MenuCameraTool : MonoBehaviour
                 TargetPosition = TargetPosition.MyToString(),
                 ViewName = ViewName
             };
-
-            return json;
         }
     }
 
@@ -60,7 +58,7 @@ public class MenuCameraTool : MonoBehaviour
 
         public MenuView Convert()
         {
-            MenuView view = new MenuView
+            return new MenuView
             {
                 HorizontalRotation = HorizontalRotation.MyToVector3(),
                 VerticalRotation = VerticalRotation.MyToVector3(),
@@ -68,8 +66,6 @@ public class MenuCameraTool : MonoBehaviour
                 TargetPosition = TargetPosition.MyToVector3(),
                 ViewName = ViewName
             };
-
-            return view;
         }
     }
 
