@@ -176,7 +176,6 @@ public class Statistics
 
     public string GetString()
     {
-        string statisticsString = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}", distanceTraveled, timePlayed, moneySpent, moneyEarned);
-        return statisticsString;
+        return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}", distanceTraveled, timePlayed, moneySpent, moneyEarned);
     }
 }
