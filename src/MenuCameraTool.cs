@@ -376,7 +376,7 @@ public class MenuCameraTool : MonoBehaviour
         jw.WriteObjectEnd();
         Debug.Log(sb.ToString());
 
-        string path = string.Empty + Application.dataPath + "/Resources/" + GameObject.FindObjectOfType<TruckMainSlave>().name + "/views.txt";
+        string path = Application.dataPath + "/Resources/" + GameObject.FindObjectOfType<TruckMainSlave>().name + "/views.txt";
         // The folder is created when missing and the old file deleted, so the file holds exactly
         // the current list.
         if (!Directory.Exists(Path.GetDirectoryName(path)))
@@ -402,7 +402,7 @@ public class MenuCameraTool : MonoBehaviour
         //Load main menu views
         views.Clear();
 
-        string path = string.Empty + Application.dataPath + "/Resources/" + GameObject.FindObjectOfType<TruckMainSlave>().name + "/views.txt";
+        string path = Application.dataPath + "/Resources/" + GameObject.FindObjectOfType<TruckMainSlave>().name + "/views.txt";
 
         // A missing file leaves views empty.
         if (File.Exists(path))
