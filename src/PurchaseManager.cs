@@ -635,11 +635,11 @@ public class PurchaseManager : MonoBehaviour {
                 }
             }
 
-            ShoppingCartGUI.Instance.powertrainCost.text = string.Format("{0:N00}", powertrainCost); powertrainCost.ToString();
-            ShoppingCartGUI.Instance.paintCost.text = string.Format("{0:N00}", paintCost); paintCost.ToString();
-            ShoppingCartGUI.Instance.partsCost.text = string.Format("{0:N00}", partsCost); partsCost.ToString();
-            ShoppingCartGUI.Instance.tiresCost.text = string.Format("{0:N00}", tiresCost); tiresCost.ToString();
-            ShoppingCartGUI.Instance.suspensionCost.text = string.Format("{0:N00}", suspensionCost); suspensionCost.ToString();
+            ShoppingCartGUI.Instance.powertrainCost.text = string.Format("{0:N00}", powertrainCost);
+            ShoppingCartGUI.Instance.paintCost.text = string.Format("{0:N00}", paintCost);
+            ShoppingCartGUI.Instance.partsCost.text = string.Format("{0:N00}", partsCost);
+            ShoppingCartGUI.Instance.tiresCost.text = string.Format("{0:N00}", tiresCost);
+            ShoppingCartGUI.Instance.suspensionCost.text = string.Format("{0:N00}", suspensionCost);
 
             totalCost = powertrainCost + paintCost + partsCost + tiresCost + suspensionCost;
 
