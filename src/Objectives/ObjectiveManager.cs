@@ -186,7 +186,7 @@ namespace Objectives
 		
 		public static void OnCollectable(Collectable collectable)
 		{
-			GetRandomCollectableIndex(collectable);
+			SwapInRandomCollectable(collectable);
 			
 			OnScreenMessageManager.Instance.Collectable(UpdateManager.Instance.rlPatch.levelValues[LevelManager.Instance.currentLevelIndex].collectableMoneyValue);
 			GameplaySounds.Instance.PlayCollectable();
@@ -194,7 +194,7 @@ namespace Objectives
 			Minimap.Instance.Init();
 		}
 		
-		public static void GetRandomCollectableIndex(Collectable collectable)
+		public static void SwapInRandomCollectable(Collectable collectable)
 		{
 			// New system
 			// Get random index from disabled, set it true
