@@ -126,9 +126,6 @@ public class TruckMainMaster : MonoBehaviour
 		SaveManager.LoadSuspensionsTuning();
 
 	}
-	void Awake()
-	{
-	}
 
 	// Use this for initialization
 	void Start()
